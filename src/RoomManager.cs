@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.PostProcessing;
 using FenmeLin;
 
-using MPlayer = FenmeLin.Timeline.Player;
 
 public class RoomManager : MonoBehaviour {
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using BrainCloud;
-using BrainCloud.LitJson;
 
 public class UiStartRandomMission : MonoBehaviour
 {

@@ -1,8 +1,6 @@
 using System;
 using BrainCloud;
 using CoreX;
-using CoreX.Templates;
-using CoreX.UI;
 using LitJson;
 using Lexic;
 using UnityEngine;

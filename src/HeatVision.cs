@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// Heat vision camera effect; shows the lights' heat models while enabled.
+public class HeatVision : MonoBehaviour {
+}

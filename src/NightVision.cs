@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// Night vision camera effect.
+public class NightVision : MonoBehaviour {
+}
