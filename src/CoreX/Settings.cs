@@ -9,12 +9,20 @@ namespace CoreX
 
 		public string GetAppVersion()
 		{
-			throw new System.NotImplementedException();
+			return Application.version;
 		}
 
+		// The profile's named value; empty when it has none of that name.
 		public string GetVariable(string name)
 		{
-			throw new System.NotImplementedException();
+			foreach (BuildProfile.Variable variable in BuildProfile.variables)
+			{
+				if (variable.name == name)
+				{
+					return variable.value;
+				}
+			}
+			return string.Empty;
 		}
 	}
 }
