@@ -6,22 +6,27 @@ public class CampaignInfo : MonoBehaviour {
 	public string title;
 
 	public int GetCampaignIndex() {
-		throw new System.NotImplementedException();
+		return transform.GetSiblingIndex();
 	}
 
 	public int GetMissionCount() {
-		throw new System.NotImplementedException();
+		return transform.childCount;
 	}
 
+	// The first mission not completed; the mission count once all are.
 	public int GetCurrentMission() {
-		throw new System.NotImplementedException();
+		int c = GetCampaignIndex();
+		int m = 0;
+		while (m < GetMissionCount() && GameProgress.IsCompleted(c, m))
+			m++;
+		return m;
 	}
 
 	public bool IsLocked() {
-		throw new System.NotImplementedException();
+		return GetCampaignIndex() > GameProgress.GetCampaignUnlocked();
 	}
 
 	public bool IsInProgress() {
-		throw new System.NotImplementedException();
+		return !IsLocked() && GetCurrentMission() < GetMissionCount();
 	}
 }

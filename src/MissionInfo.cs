@@ -24,6 +24,6 @@ public class MissionInfo : MonoBehaviour {
 	public int xp;
 
 	public int GetMissionIndex() {
-		throw new System.NotImplementedException();
+		return transform.GetSiblingIndex();
 	}
 }
