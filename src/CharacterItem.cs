@@ -11,18 +11,25 @@ public class CharacterItem : MonoBehaviour {
 	public float weaponRange;
 
 	public bool IsWeapon() {
-		throw new System.NotImplementedException();
+		return weaponObject != null;
 	}
 
 	public bool IsReadyForUse() {
-		throw new System.NotImplementedException();
+		return GetWeaponRemainingAmmo() > 0;
 	}
 
 	public int GetWeaponRemainingAmmo() {
-		throw new System.NotImplementedException();
+		GunWeapon gun = weaponObject ? weaponObject.GetComponent<GunWeapon>() : null;
+		return gun ? gun.MaxBulletAmmo : 0;
 	}
 
+	// The owner selects this weapon, aims it at the target and fires.
 	public void UseItem(GameObject target, Vector3 hitPos) {
-		throw new System.NotImplementedException();
+		CharacterControl owner = GetComponentInParent<CharacterControl>();
+		if (owner && IsWeapon() && target) {
+			owner.SelectWeapon(id);
+			owner.AimWeapon(target);
+			owner.UseWeapon();
+		}
 	}
 }

@@ -16,7 +16,24 @@ public class GunWeapon : WeaponKitBase {
 	public int damageNear;
 	public GunBullet BulletPrefab;
 
+	// Each shot spends a round; the ray skips its own character and takes the near damage inside
+	// half its length.
 	public void Fire(Vector3 targetPos) {
-		throw new System.NotImplementedException();
+		if (MaxBulletAmmo <= 0) {
+			return;
+		}
+		MaxBulletAmmo--;
+		Vector3 dir = targetPos - transform.position;
+		if (BulletPrefab) {
+			GunBullet bullet = Instantiate(BulletPrefab, transform.position, Quaternion.LookRotation(dir));
+			bullet.refGun = this;
+			return;
+		}
+		foreach (RaycastHit hit in Physics.RaycastAll(transform.position, dir, RaycastMaxLength)) {
+			if (!hit.transform.IsChildOf(transform.root)) {
+				Damage(hit.collider.gameObject, hit.distance <= RaycastMaxLength / 2 ? damageNear : damageFar, TargetTag);
+				return;
+			}
+		}
 	}
 }
