@@ -5,22 +5,29 @@ using BehaviorDesigner.Runtime;
 public static class BTUtil {
 
 	public static void SetGameObject(BehaviorTree bt, string name, GameObject value) {
-		throw new System.NotImplementedException();
+		Set(bt, name, value);
 	}
 
 	public static void SetBool(BehaviorTree bt, string name, bool value) {
-		throw new System.NotImplementedException();
+		Set(bt, name, value);
 	}
 
 	public static void SetInt(BehaviorTree bt, string name, int value) {
-		throw new System.NotImplementedException();
+		Set(bt, name, value);
 	}
 
 	public static void SetString(BehaviorTree bt, string name, string value) {
-		throw new System.NotImplementedException();
+		Set(bt, name, value);
 	}
 
 	public static void SetVector3(BehaviorTree bt, string name, Vector3 value) {
-		throw new System.NotImplementedException();
+		Set(bt, name, value);
+	}
+
+	static void Set(BehaviorTree bt, string name, object value) {
+		SharedVariable v = bt.GetVariable(name);
+		if (v != null) {
+			v.SetValue(value);
+		}
 	}
 }

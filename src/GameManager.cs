@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections;
 using System.Collections.Generic;
 
 // The level's game state: current player, input blocking, game over and level complete.
@@ -11,8 +12,31 @@ public class GameManager : MonoBehaviour {
 	public string restartLevelName;
 	public float gameOverDelay = 2f;
 
+	private CharacterControl _player;
+	private UiManager _ui;
+	private CameraManager _cam;
+	private bool _inputBlocked;
+	private bool _gameOver;
+	private bool _levelComplete;
+
+	void Awake() {
+		instance = this;
+	}
+
 	public CharacterControl GetCurrentPlayer() {
-		throw new System.NotImplementedException();
+		if (_player == null) {
+			foreach (GameObject go in GameObject.FindGameObjectsWithTag("Player")) {
+				CharacterControl cc = go.GetComponent<CharacterControl>();
+				if (cc) {
+					_player = cc;
+					if (OnChangePlayer != null) {
+						OnChangePlayer(cc);
+					}
+					break;
+				}
+			}
+		}
+		return _player;
 	}
 
 	public CharacterControl[] GetAlivePlayers() {
@@ -27,38 +51,68 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public UiManager GetUiManager() {
-		throw new System.NotImplementedException();
+		if (_ui == null) {
+			_ui = FindObjectOfType<UiManager>();
+		}
+		return _ui;
 	}
 
 	public CameraManager GetCameraManager() {
-		throw new System.NotImplementedException();
+		if (_cam == null) {
+			_cam = FindObjectOfType<CameraManager>();
+		}
+		return _cam;
 	}
 
 	public void BlockAllGameInput(bool block) {
-		throw new System.NotImplementedException();
+		_inputBlocked = block;
 	}
 
 	public bool IsAllGameInputBlocked() {
-		throw new System.NotImplementedException();
+		return _inputBlocked;
 	}
 
 	public bool IsPaused() {
-		throw new System.NotImplementedException();
+		return Time.timeScale == 0;
 	}
 
 	public bool IsGameOver() {
-		throw new System.NotImplementedException();
+		return _gameOver;
 	}
 
+	// Acts once, and not after the level was completed.
 	public void GameOver() {
-		throw new System.NotImplementedException();
+		if (_gameOver || _levelComplete) {
+			return;
+		}
+		_gameOver = true;
+		if (TheftRandomMissionManager.instance) {
+			TheftRandomMissionManager.instance.OnGameOver();
+		} else {
+			GameProgress.FailMission();
+			StartCoroutine(LoadLevelDelayed("gameover", gameOverDelay));
+		}
 	}
 
 	public bool IsLevelComplete() {
-		throw new System.NotImplementedException();
+		return _levelComplete;
 	}
 
 	public void LevelComplete() {
-		throw new System.NotImplementedException();
+		if (_gameOver || _levelComplete) {
+			return;
+		}
+		_levelComplete = true;
+		if (TheftRandomMissionManager.instance) {
+			TheftRandomMissionManager.instance.OnLevelComplete();
+		} else {
+			GameProgress.CompleteMission(FindObjectOfType<GameProgressBridge>().stealthScore);
+			Application.LoadLevel("levelcomplete");
+		}
+	}
+
+	IEnumerator LoadLevelDelayed(string level, float delay) {
+		yield return new WaitForSeconds(delay);
+		Application.LoadLevel(level);
 	}
 }

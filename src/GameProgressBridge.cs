@@ -8,6 +8,6 @@ public class GameProgressBridge : MonoBehaviour {
 	public int suspicionPenalty = 5;
 
 	public void StealthScoreHit(bool alarm) {
-		throw new System.NotImplementedException();
+		stealthScore = Mathf.Max(0, stealthScore - (alarm ? alarmPenalty : suspicionPenalty));
 	}
 }

@@ -18,43 +18,71 @@ public class ObjectInteraction : MonoBehaviour {
 
 	public event Action<ObjectInteraction> OnCheckAvailibility;
 
+	private bool _busy;
+	private int _run;
+	private GameObject _source;
+	private AvailabilityState _availability;
+
 	public void Interact(GameObject source, Vector3 hitPos) {
-		throw new System.NotImplementedException();
+		_source = source;
+		_busy = true;
+		StartCoroutine(RunInteraction(++_run, source, hitPos));
+	}
+
+	// A stopped interaction is no longer busy at once; its routine may still wind down, and a
+	// newer run is not cleared by it.
+	IEnumerator RunInteraction(int run, GameObject source, Vector3 hitPos) {
+		yield return OnInteract(source, hitPos);
+		if (run == _run) {
+			_busy = false;
+		}
 	}
 
 	public bool IsBusy() {
-		throw new System.NotImplementedException();
+		return _busy;
 	}
 
 	public void StopInteraction() {
-		throw new System.NotImplementedException();
+		if (_busy) {
+			OnStop();
+			_busy = false;
+		}
 	}
 
 	public GameObject GetTarget() {
-		throw new System.NotImplementedException();
+		return gameObject;
 	}
 
 	public GameObject GetSource() {
-		throw new System.NotImplementedException();
+		return _source;
 	}
 
 	public void SetAvailibility(AvailabilityState state) {
-		throw new System.NotImplementedException();
+		_availability = state;
 	}
 
+	// The handlers read the source through GetSource and may disable the interaction with a
+	// shortMessage.
 	public AvailabilityState CheckAvailibility(GameObject source, Vector3 hitPos) {
-		throw new System.NotImplementedException();
+		if (!OnCheck(source, hitPos)) {
+			return AvailabilityState.NotAvailable;
+		}
+		_source = source;
+		_availability = AvailabilityState.Available;
+		if (OnCheckAvailibility != null) {
+			OnCheckAvailibility(this);
+		}
+		return _availability;
 	}
 
 	protected virtual IEnumerator OnInteract(GameObject source, Vector3 hitPos) {
-		throw new System.NotImplementedException();
+		yield break;
 	}
 
 	protected virtual void OnStop() {
-		throw new System.NotImplementedException();
 	}
 
 	protected virtual bool OnCheck(GameObject source, Vector3 hitPos) {
-		throw new System.NotImplementedException();
+		return enabled && gameObject.activeInHierarchy;
 	}
 }

@@ -4,6 +4,12 @@ using UnityEngine;
 public class StopDragButton : MonoBehaviour {
 
 	public bool CheckForActive() {
-		throw new System.NotImplementedException();
+		CharacterControl cc = GameManager.instance.GetCurrentPlayer();
+		return cc != null && cc.IsDragging(false);
+	}
+
+	// The button's click.
+	public void StopDrag() {
+		GameManager.instance.GetCurrentPlayer().StopDrag();
 	}
 }

@@ -15,6 +15,7 @@ public class UseWeaponInteraction : ObjectInteraction
 	
 	//! The interaction is applied on target
 	protected override IEnumerator OnInteract(GameObject source, Vector3 hitPos) {
+		abort = false;
 		CharacterControl tg = GetTarget().GetComponent<CharacterControl>();
 		CharacterControl cc = source.GetComponent<CharacterControl>();
 		if(cc != null) {

@@ -268,7 +268,8 @@ namespace UnityEngine
 
 	public partial class LineRenderer : Renderer
 	{
-		Vector3[] m_Positions = new Vector3[0];
+		// A new line has two positions, as in Unity.
+		Vector3[] m_Positions = { Vector3.zero, Vector3.forward };
 		public int positionCount { get { return m_Positions.Length; } set { System.Array.Resize(ref m_Positions, value); } }
 		public void SetVertexCount(int count) { positionCount = count; }
 		public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }

@@ -1,0 +1,115 @@
+using BehaviorDesigner.Runtime;
+using FenmeLin.UI;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class Job25HudButtonsTests : EngineTest
+{
+	static void Click(Component c) { c.GetComponent<Button>().onClick.Invoke(); }
+
+	static CharacterItem Item(string id, string group, Transform owner)
+	{
+		var item = Make<CharacterItem>(id, owner);
+		item.id = id;
+		item.group = group;
+		var gun = Make<GunWeapon>(id + "Gun", item.transform);
+		item.weaponObject = gun.gameObject;
+		gun.MaxBulletAmmo = 2;
+		gun.RaycastMaxLength = 50;
+		gun.damageNear = 1;
+		return item;
+	}
+
+	static UiCustomButton Template(string name, Transform root, UiCustomButton.LogicHandlingStatic logic)
+	{
+		var b = Make<UiCustomButton>(name, root);
+		b.builtInLogic = logic;
+		return b;
+	}
+
+	[Fact]
+	public void Job25ButtonsPerPlayerItemToggleWeaponsStanceDragAndAutoAndFeedTheirTrees()
+	{
+		UiCustomButtonList hud = null;
+		CharacterControl hero = null, guard = null;
+		EngineStandIn.Build(() =>
+		{
+			Make<GameManager>("GameManager");
+			Make<UiManager>("UI");
+			hero = Make<CharacterControl>("Hero");
+			hero.tag = "Player";
+			Item("pistol", "gun", hero.transform);
+			Item("rifle", "gun", hero.transform);
+			Item("emp", "emp", hero.transform);
+			guard = Make<BoxCollider>("Guard").gameObject.AddComponent<CharacterControl>();
+			guard.transform.position = new Vector3(0, 0, 5);
+			hud = Make<UiCustomButtonList>("Hud");
+			hud.templateRoot = Child("Templates", hud.transform).transform;
+			hud.contentSection = Child("Content", hud.transform).transform;
+			var weapon = Template("Weapon", hud.templateRoot, 0);
+			weapon.creationType = UiCustomButton.CreationType.ItemsCurrentPlayer;
+			weapon.filterGroup = "gun";
+			weapon.builtInLogicItem = UiCustomButton.LogicHandlingItem.selectHolsterWeapon;
+			var tree = weapon.onClick = weapon.gameObject.AddComponent<BehaviorTree>();
+			foreach (string n in new[] { "m.button", "m.item", "m.player", "m.selected" }) tree.SetVariable(n, new SharedGameObject());
+			tree.SetVariable("m.itemid", new SharedString());
+			tree.SetVariable("m.hitpos", new SharedVector3());
+			var emp = Template("Emp", hud.templateRoot, 0);
+			emp.creationType = UiCustomButton.CreationType.ItemsCurrentPlayer;
+			emp.filterId = "emp";
+			emp.builtInLogicItem = UiCustomButton.LogicHandlingItem.useItem;
+			Template("Stance", hud.templateRoot, UiCustomButton.LogicHandlingStatic.toggleStance);
+			Template("Drop", hud.templateRoot, UiCustomButton.LogicHandlingStatic.dropDragBody);
+			var auto = Template("Auto", hud.templateRoot, UiCustomButton.LogicHandlingStatic.automaticToggle);
+			auto.onChangeState = auto.gameObject.AddComponent<BehaviorTree>();
+			auto.onChangeState.SetVariable("m.toggled", new SharedBool());
+		});
+		EngineStandIn.Step();
+		var b = hud.contentSection.GetComponentsInChildren<UiCustomButton>();
+		Assert.Equal(6, b.Length);
+
+		Click(b[0]);
+		EngineStandIn.Run(0.6f);
+		Assert.True(hero.IsWeaponSelected("pistol") && b[0].IsToggled());
+		Click(b[1]);
+		EngineStandIn.Run(1.2f);
+		Assert.True(hero.IsWeaponSelected("rifle") && b[1].IsToggled() && !b[0].IsToggled());
+		GameManager.instance.GetUiManager().SelectObject(guard.gameObject);
+		Click(b[1]);
+		EngineStandIn.Run(0.6f);
+		Assert.False(hero.IsWeaponSelected(false));
+		System.Func<string, object> m = n => b[1].onClick.GetVariable("m." + n).GetValue();
+		Assert.Equal(new object[] { "rifle", hero.GetItem("rifle").gameObject, hero.gameObject, guard.gameObject, guard.transform.position, b[1].gameObject },
+			new[] { m("itemid"), m("item"), m("player"), m("selected"), m("hitpos"), m("button") });
+
+		Click(b[2]);
+		EngineStandIn.Run(2f);
+		Assert.False(guard.IsAlive());
+		Assert.Equal(1, hero.GetItem("emp").GetWeaponRemainingAmmo());
+		Click(b[3]);
+		EngineStandIn.Run(0.4f);
+		Assert.True(hero.IsCrouched() && b[3].IsToggled());
+		Assert.False(b[4].IsVisible());
+		hero.Drag(guard);
+		EngineStandIn.Run(0.6f);
+		Assert.True(b[4].IsVisible());
+		Click(b[4]);
+		Assert.False(hero.IsDragging(true));
+
+		Click(b[5]);
+		Assert.Equal(true, b[5].onChangeState.GetVariable("m.toggled").GetValue());
+		GameManager.instance.BlockAllGameInput(true);
+		Click(b[5]);
+		GameManager.instance.BlockAllGameInput(false);
+		Time.timeScale = 0;
+		Click(b[5]);
+		Assert.True(b[5].IsToggled());
+		Time.timeScale = 1;
+
+		hero.DeleteItem("rifle");
+		EngineStandIn.Step();
+		Assert.Equal(5, hud.GetListCount());
+		Assert.Empty(Errors);
+	}
+}
