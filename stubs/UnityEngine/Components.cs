@@ -10,15 +10,12 @@ namespace UnityEngine
 	{
 		internal bool m_Enabled = true;
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public bool isTrigger;
 		public Vector3 size = Vector3.one;
 		public Vector3 center;
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		public Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale)); } }
 	}
 	public partial class BoxCollider : Collider { }
-	public partial class SphereCollider : Collider { }
-	public partial class CapsuleCollider : Collider { }
 
 	public partial struct RaycastHit
 	{
@@ -30,7 +27,6 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
-	public enum ForceMode { Force, Impulse, VelocityChange, Acceleration }
 
 	public static partial class Physics
 	{
@@ -91,21 +87,13 @@ namespace UnityEngine
 	public partial class Rigidbody : Component
 	{
 		public bool isKinematic;
-		public bool useGravity = true;
-		public float mass = 1;
 		public Vector3 velocity;
-		public Vector3 angularVelocity;
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public void MovePosition(Vector3 position) { transform.position = position; }
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-		{
-			if (!isKinematic) velocity += mode == ForceMode.Impulse || mode == ForceMode.VelocityChange ? force / (mode == ForceMode.Impulse ? mass : 1) : force * Time.fixedDeltaTime / mass;
-		}
 		public void AddExplosionForce(float force, Vector3 position, float radius)
 		{
 			Vector3 d = transform.position - position;
 			if (radius > 0 && d.magnitude > radius) return;
-			AddForce(d.normalized * force * (radius > 0 ? 1 - d.magnitude / radius : 1), ForceMode.Impulse);
+			if (!isKinematic) velocity += d.normalized * force * (radius > 0 ? 1 - d.magnitude / radius : 1);
 		}
 	}
 
@@ -128,29 +116,21 @@ namespace UnityEngine
 		internal Vector3[] m_Corners = new Vector3[0];
 		public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
 		public Vector3[] corners { get { return m_Corners; } }
-		public void ClearCorners() { m_Corners = new Vector3[0]; status = NavMeshPathStatus.PathInvalid; }
 	}
 
 	public partial class NavMeshAgent : Behaviour
 	{
 		public float speed = 3.5f;
-		public float stoppingDistance;
-		public bool isStopped;
 		bool m_HasPath;
 		Vector3 m_Destination;
 		NavMeshPath m_Path = new NavMeshPath();
 
 		public Vector3 destination { get { return m_Destination; } set { SetDestination(value); } }
 		public bool hasPath { get { return m_HasPath; } }
-		public bool pathPending { get { return false; } }
-		public NavMeshPath path { get { return m_Path; } set { m_Path = value; if (value.corners.Length > 0) SetDestination(value.corners.Last()); } }
-		public float remainingDistance { get { return m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0; } }
-		public Vector3 velocity { get; private set; }
 		public bool SetDestination(Vector3 target)
 		{
 			m_Destination = target;
 			m_HasPath = CalculatePath(target, m_Path);
-			isStopped = false;
 			return m_HasPath;
 		}
 		public bool CalculatePath(Vector3 target, NavMeshPath path)
@@ -159,20 +139,15 @@ namespace UnityEngine
 			path.status = NavMeshPathStatus.PathComplete;
 			return true;
 		}
-		public void ResetPath() { m_HasPath = false; velocity = Vector3.zero; }
-		public void Stop() { isStopped = true; }
-		public void Resume() { isStopped = false; }
-		public void Warp(Vector3 position) { transform.position = position; ResetPath(); }
 
 		internal override void EngineUpdate()
 		{
-			if (!m_HasPath || isStopped) { velocity = Vector3.zero; return; }
+			if (!m_HasPath) return;
 			Vector3 from = transform.position;
 			Vector3 to = Vector3.MoveTowards(from, m_Destination, speed * Time.deltaTime);
-			velocity = Time.deltaTime > 0 ? (to - from) / Time.deltaTime : Vector3.zero;
 			transform.position = to;
 			if ((to - from).sqrMagnitude > 0) transform.rotation = Quaternion.LookRotation(new Vector3(to.x - from.x, 0, to.z - from.z));
-			if (Vector3.Distance(to, m_Destination) <= Mathf.Max(stoppingDistance, 1e-4f)) { m_HasPath = false; velocity = Vector3.zero; }
+			if (Vector3.Distance(to, m_Destination) <= 1e-4f) m_HasPath = false;
 		}
 	}
 
@@ -180,9 +155,7 @@ namespace UnityEngine
 	{
 		public int cullingMask = -1;
 		public float fieldOfView = 60;
-		public float depth;
 		public static Camera main { get { return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")); } }
-		public static Camera[] allCameras { get { return Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray(); } }
 		public int pixelWidth { get { return Screen.width; } }
 		public int pixelHeight { get { return Screen.height; } }
 
@@ -194,24 +167,13 @@ namespace UnityEngine
 			var local = new Vector3((position.x / pixelWidth * 2 - 1) * t * aspect, (position.y / pixelHeight * 2 - 1) * t, 1);
 			return new Ray(transform.position, transform.rotation * local);
 		}
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-			float t = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-			float aspect = (float)pixelWidth / pixelHeight;
-			if (local.z == 0) return new Vector3(pixelWidth / 2f, pixelHeight / 2f, 0);
-			return new Vector3((local.x / local.z / (t * aspect) + 1) * 0.5f * pixelWidth, (local.y / local.z / t + 1) * 0.5f * pixelHeight, local.z);
-		}
 	}
 
-	public enum LightType { Spot, Directional, Point }
 
 	public partial class Light : Behaviour
 	{
 		public float intensity = 1;
 		public Color color = Color.white;
-		public float range = 10;
-		public LightType type = LightType.Point;
 	}
 
 	public partial class Shader : Object
@@ -235,7 +197,6 @@ namespace UnityEngine
 		public Color GetColor(string property) { return m_Properties.TryGetValue(property, out object v) && v is Color c ? c : Color.white; }
 		public void SetFloat(string property, float value) { m_Properties[property] = value; }
 		public float GetFloat(string property) { return m_Properties.TryGetValue(property, out object v) && v is float f ? f : 0; }
-		public bool HasProperty(string property) { return m_Properties.ContainsKey(property); }
 		public void CopyPropertiesFromMaterial(Material source) { foreach (var kv in source.m_Properties) m_Properties[kv.Key] = kv.Value; }
 	}
 
@@ -260,11 +221,8 @@ namespace UnityEngine
 			}
 			set { sharedMaterial = value; }
 		}
-		public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
-		public Material[] sharedMaterials { get { return new[] { sharedMaterial }; } set { sharedMaterial = value.Length > 0 ? value[0] : null; } }
 	}
 	public partial class MeshRenderer : Renderer { }
-	public partial class SkinnedMeshRenderer : Renderer { }
 
 	public partial class LineRenderer : Renderer
 	{
@@ -274,7 +232,6 @@ namespace UnityEngine
 		public void SetVertexCount(int count) { positionCount = count; }
 		public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
 		public Vector3 GetPosition(int index) { return m_Positions[index]; }
-		public void SetPositions(Vector3[] positions) { m_Positions = (Vector3[])positions.Clone(); }
 	}
 
 	public partial class AudioClip : Object
@@ -291,14 +248,11 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1;
-		public float pitch = 1;
 		public bool loop;
-		public bool mute;
 		float m_PlayingUntil = -1;
 		public bool isPlaying { get { return m_PlayingUntil >= 0 && (loop || Time.time < m_PlayingUntil); } }
 		public void Play() { m_PlayingUntil = Time.time + (clip == null ? 0 : clip.length); }
 		public void Stop() { m_PlayingUntil = -1; }
-		public void Pause() { m_PlayingUntil = -1; }
 		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) LastOneShot = clip; }
 		// The last clip played with PlayOneShot, for the host to read.
@@ -311,8 +265,6 @@ namespace UnityEngine
 	}
 
 	public partial class Sprite : Object { }
-	public partial class Texture : Object { }
-	public partial class Texture2D : Texture { }
 
 	public partial class Canvas : Behaviour
 	{

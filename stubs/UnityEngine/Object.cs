@@ -16,7 +16,6 @@ namespace UnityEngine
 		string m_Name = "";
 
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
-		public HideFlags hideFlags { get; set; }
 
 		public int GetInstanceID() { return m_InstanceId; }
 		public override int GetHashCode() { return m_InstanceId; }
@@ -44,7 +43,6 @@ namespace UnityEngine
 			if (IsNull(obj)) return;
 			World.ScheduleDestroy(obj, t);
 		}
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) World.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -58,8 +56,6 @@ namespace UnityEngine
 		public static Object[] FindObjectsOfType(Type type) { return World.FindObjects(type).ToArray(); }
 	}
 
-	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
 
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 
@@ -122,7 +118,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(Type type) { return m_Components.FirstOrDefault(c => !c.m_Destroyed && type.IsInstanceOfType(c)); }
-		public Component GetComponent(string type) { return m_Components.FirstOrDefault(c => !c.m_Destroyed && c.GetType().Name == type); }
 		public T[] GetComponents<T>() { return m_Components.Where(c => !c.m_Destroyed && c is T).Cast<T>().ToArray(); }
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
@@ -177,7 +172,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return World.Objects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray(); }
 	}
 
@@ -250,14 +244,6 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
 		public void StopAllCoroutines() { foreach (var c in m_Coroutines.ToArray()) c.Stop(); }
 
-		public void Invoke(string methodName, float time) { StartCoroutine(InvokeLater(methodName, time)); }
-		IEnumerator InvokeLater(string methodName, float time)
-		{
-			yield return new WaitForSeconds(time);
-			Messages.Call(this, methodName);
-		}
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public partial class ScriptableObject : Object

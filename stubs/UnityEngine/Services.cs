@@ -18,7 +18,6 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float timeSinceLevelLoad { get { return time; } }
 		public static int frameCount { get; private set; }
 
 		internal static void BeginFrame(float delta)
@@ -99,7 +98,6 @@ namespace UnityEngine
 		internal static readonly HashSet<string> s_Held = new HashSet<string>(), s_Before = new HashSet<string>();
 		internal static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 		public static Vector3 mousePosition { get; internal set; }
-		public static bool touchSupported { get { return false; } }
 
 		static bool Down(string id) { return s_Held.Contains(id) && !s_Before.Contains(id); }
 		static bool Up(string id) { return !s_Held.Contains(id) && s_Before.Contains(id); }
@@ -113,7 +111,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return Down("m" + button); }
 		public static bool GetMouseButtonUp(int button) { return Up("m" + button); }
 		public static float GetAxis(string name) { return s_Axes.TryGetValue(name, out float v) ? v : 0; }
-		public static float GetAxisRaw(string name) { return GetAxis(name); }
 
 		internal static void EndFrame()
 		{
@@ -130,7 +127,6 @@ namespace UnityEngine
 	}
 
 	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
-	public enum RuntimePlatform { WindowsPlayer = 2, Android = 11, IPhonePlayer = 8, LinuxPlayer = 13 }
 
 	public static partial class Application
 	{
@@ -141,9 +137,6 @@ namespace UnityEngine
 		internal static bool s_QuitRequested;
 
 		public static string version { get; internal set; } = "1.0";
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static bool isMobilePlatform { get { return false; } }
-		public static bool isEditor { get { return false; } }
 		public static string loadedLevelName { get { return s_LoadedLevelName; } }
 		public static int loadedLevel { get { return EngineStandIn.SceneNames.IndexOf(s_LoadedLevelName); } }
 		public static void LoadLevel(string name) { World.s_PendingLevel = name; }
@@ -183,16 +176,12 @@ namespace UnityEngine
 		public static Color color { get; set; } = Color.white;
 		public static void DrawLine(Vector3 from, Vector3 to) { s_Lines.Add((from, to)); }
 		public static void DrawCube(Vector3 center, Vector3 size) { }
-		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 		public static void DrawSphere(Vector3 center, float radius) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
 	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute
 	{
@@ -201,9 +190,6 @@ namespace UnityEngine
 		public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
 		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
 	}
-	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
 
 	// The host's side of the stand-in (not Unity's API): what a Unity player and its scene files would do.
 	public static class EngineStandIn

@@ -6,24 +6,15 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
 
 	public partial class UnityEvent
 	{
 		readonly List<UnityAction> m_Listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { m_Listeners.Add(call); }
 		public void RemoveListener(UnityAction call) { m_Listeners.Remove(call); }
-		public void RemoveAllListeners() { m_Listeners.Clear(); }
 		public void Invoke() { foreach (UnityAction a in m_Listeners.ToArray()) a(); }
 	}
 
-	public partial class UnityEvent<T0>
-	{
-		readonly List<UnityAction<T0>> m_Listeners = new List<UnityAction<T0>>();
-		public void AddListener(UnityAction<T0> call) { m_Listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { m_Listeners.Remove(call); }
-		public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in m_Listeners.ToArray()) a(arg0); }
-	}
 }
 
 namespace UnityEngine.EventSystems
@@ -66,7 +57,6 @@ namespace UnityEngine.UI
 	public partial class Graphic : UIBehaviour
 	{
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 	}
 
 	public partial class Image : Graphic
@@ -94,14 +84,7 @@ namespace UnityEngine.UI
 
 	public partial class Toggle : Selectable
 	{
-		public class ToggleEvent : UnityEvent<bool> { }
-		public ToggleEvent onValueChanged = new ToggleEvent();
-		bool m_IsOn;
-		public bool isOn
-		{
-			get { return m_IsOn; }
-			set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); }
-		}
+		public bool isOn;
 	}
 
 	public partial class InputField : Selectable

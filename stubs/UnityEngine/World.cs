@@ -420,7 +420,7 @@ namespace UnityEngine
 			}
 			Type type = value.GetType();
 			// Listeners added at run time are not serialized: a clone gets an empty event.
-			if (value is Events.UnityEvent || type.BaseType != null && type.BaseType.IsGenericType && type.BaseType.GetGenericTypeDefinition() == typeof(Events.UnityEvent<>))
+			if (value is Events.UnityEvent)
 				return Activator.CreateInstance(type);
 			if (value is IList list && type.IsGenericType)
 			{

@@ -24,11 +24,6 @@ namespace Rewired
 			SetDefaults();
 		}
 
-		public static void ClearPlayers()
-		{
-			ReInput.players.list.Clear();
-		}
-
 		public static Player AddPlayer(string name)
 		{
 			Player player = new Player(ReInput.players.list.Count, name);
