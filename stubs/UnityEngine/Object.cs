@@ -160,17 +160,7 @@ namespace UnityEngine
 
 		public static GameObject Find(string name)
 		{
-			foreach (GameObject go in World.Objects())
-			{
-				if (!go.activeInHierarchy) continue;
-				if (name.Contains("/"))
-				{
-					if (go.transform.parent == null && go.transform.Find(name.Substring(name.IndexOf('/') + 1)) is Transform t && go.name == name.Substring(0, name.IndexOf('/')) && t.gameObject.activeInHierarchy)
-						return t.gameObject;
-				}
-				else if (go.name == name) return go;
-			}
-			return null;
+			return World.Objects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
 		}
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return World.Objects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray(); }
 	}
@@ -279,8 +269,6 @@ namespace UnityEngine
 			s_Cache[key] = found;
 			return found;
 		}
-
-		internal static bool Has(object target, string name) { return Find(target.GetType(), name, 0) != null; }
 
 		// Calls a message with no argument; an IEnumerator result runs as a coroutine.
 		internal static void Call(object target, string name) { Invoke(target, Find(target.GetType(), name, 0), null); }

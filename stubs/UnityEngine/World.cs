@@ -35,8 +35,6 @@ namespace UnityEngine
 			else m_Done = true;
 		}
 
-		internal bool WaitsForEndOfFrame { get { return m_Wait is WaitForEndOfFrame; } }
-
 		internal bool Ready(bool endOfFrame)
 		{
 			if (m_Done) return false;
@@ -315,10 +313,9 @@ namespace UnityEngine
 			bool building = World.s_Building;
 			World.s_Building = true;
 			GameObject copy;
-			var built = new List<GameObject>();
 			try
 			{
-				copy = CopyObjects(source, map, built);
+				copy = CopyObjects(source, map);
 				copy.name = source.name + "(Clone)";
 				copy.m_IsAsset = World.s_MakingAssets;
 				foreach (var pair in map.ToArray())
@@ -332,7 +329,7 @@ namespace UnityEngine
 			return map[original];
 		}
 
-		static GameObject CopyObjects(GameObject source, Dictionary<Object, Object> map, List<GameObject> built)
+		static GameObject CopyObjects(GameObject source, Dictionary<Object, Object> map)
 		{
 			bool rect = source.transform is RectTransform;
 			var go = new GameObject(source.name, rect ? new[] { typeof(RectTransform) } : new Type[0]);
@@ -355,7 +352,7 @@ namespace UnityEngine
 			}
 			foreach (Transform child in source.transform.m_Children)
 			{
-				GameObject cc = CopyObjects(child.gameObject, map, built);
+				GameObject cc = CopyObjects(child.gameObject, map);
 				cc.transform.SetParent(go.transform, false);
 			}
 			return go;
