@@ -104,6 +104,10 @@ public class Economy : MonoBehaviour {
 		StorageUtil.SetValueInt("eco.xp", StorageUtil.GetValueInt("eco.xp") + amount);
 	}
 
+	public static int GetXp() {
+		return StorageUtil.GetValueInt("eco.xp");
+	}
+
 	public static int GetXpLevel() {
 		return 1 + StorageUtil.GetValueInt("eco.xp") / xpPerLevel;
 	}

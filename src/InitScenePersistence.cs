@@ -126,6 +126,7 @@ public class InitScenePersistence : MonoBehaviour
         InitScenePersistence.map = 1;
         InitScenePersistence.kungFu = 1;
         InitScenePersistence.alarm = 0.0f;
+        InitScenePersistence.stealthScore = 100;
     }
 
     IEnumerator Start()

@@ -268,8 +268,7 @@ public class VirtualGoodData : ScriptableObject
 
     public bool IsXpLocked()
     {
-        // Any positive required_xp locks the item; the player's XP is not compared here.
-        if (required_xp > 0) return true;
+        if (Economy.GetXp() < required_xp) return true;
 
         return false;
     }

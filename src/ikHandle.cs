@@ -375,7 +375,7 @@ public class ikHandle : MonoBehaviour {
 		float pwDiff = posWeight - pw;
 		float rwDiff = rotWeight - rw;
 		
-		// The loop ends once position reaches its goal, unless rotation is still below its goal.
+		// The loop runs while either weight is still short of its goal.
 		bool transition = true;
 		
 		while (transition) {
@@ -396,6 +396,7 @@ public class ikHandle : MonoBehaviour {
 				}
 			}
 			
+			transition = pw < posWeight || rw < rotWeight;
 			SetWeights (pw, rw);
 			
 			// One step per rendered frame using Time.deltaTime.
@@ -408,9 +409,10 @@ public class ikHandle : MonoBehaviour {
 	{
 		if (HasControl ()) {
 			SetWeights (0f, 0f);
-			// HeadLookAt has no case, so its look-at target stays set while its weight drops to
-			// zero.
 			switch (bodyPart) {
+			case BodyPart.HeadLookAt:
+				_ikLook.solver.target = null;
+				break;
 			case BodyPart.LeftHand:
 				_ik.solver.leftHandEffector.target = null;
 				break;
@@ -461,6 +463,7 @@ public class ikHandle : MonoBehaviour {
 				}
 			}
 			
+			transition = pw > posWeight || rw > rotWeight;
 			SetWeights (pw, rw);
 			
 			// Release happens only after the weights have reached their goals, so the limb blends

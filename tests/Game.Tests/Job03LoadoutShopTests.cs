@@ -205,5 +205,7 @@ public class Job03LoadoutShopTests : EngineTest
 		Assert.True(gun.HasMaxQuantity());
 		Economy.AddCash(1000);
 		Assert.False(rifle.CanBuy());
+		Economy.AddXp(5000);
+		Assert.True(rifle.CanBuy());
 	}
 }

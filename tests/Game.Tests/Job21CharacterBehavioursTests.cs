@@ -77,6 +77,30 @@ public class Job21CharacterBehavioursTests : EngineTest
 	}
 
 	[Fact]
+	public void AZoneTreeSelectsEachCharacterThatEntersThroughItsBoundVariable()
+	{
+		UiManager ui = null;
+		TriggerZone zone = null;
+		CharacterControl[] guards = null;
+		EngineStandIn.Build(() =>
+		{
+			Make<GameManager>("GameManager");
+			ui = Make<UiManager>("UI");
+			Character("Hero", "Player", 0);
+			guards = new[] { Character("GuardA", "NPC", 1), Character("GuardB", "NPC", 2) };
+			zone = Make<TriggerZone>("Zone");
+			zone.onEnterBehavior = zone.gameObject.AddComponent<BehaviorTree>();
+			zone.onEnterBehavior.tasks.Add(new SelectObjectUI { selectObject = new SharedGameObject { Name = "m.target" } });
+		});
+		foreach (var guard in guards)
+		{
+			zone.SendMessage("OnTriggerEnter", guard.gameObject.AddComponent<BoxCollider>());
+			EngineStandIn.Step();
+			Assert.Same(guard.gameObject, ui.GetSelected());
+		}
+	}
+
+	[Fact]
 	public void SightNeedsRangeTimesModifiersFieldOfViewAndAClearRayAndTasksFailWithoutTheirParts()
 	{
 		CharacterControl guard = null, hero = null;

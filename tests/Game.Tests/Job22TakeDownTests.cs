@@ -89,12 +89,13 @@ public class Job22TakeDownTests : EngineTest
 	{
 		InitScenePersistence.ClearPersistLevel();
 		MissionInfo.gadget_emp = -1;
+		InitScenePersistence.stealthScore = 35; // left by an earlier level
 		EngineStandIn.Build(() => Level("vault"));
 		EngineStandIn.Step();
 		var hero = Find<CharacterControl>("Hero");
 		var near = Find<CharacterControl>("Guard1");
 		var far = Find<CharacterControl>("Guard2");
-		Assert.Equal((2, 2), (hero.GetItem("emp").GetWeaponRemainingAmmo(), hero.GetItem("stun").GetWeaponRemainingAmmo()));
+		Assert.Equal((2, 2, 100), (hero.GetItem("emp").GetWeaponRemainingAmmo(), hero.GetItem("stun").GetWeaponRemainingAmmo(), Object.FindObjectOfType<GameProgressBridge>().stealthScore));
 		far.transform.position = new Vector3(5, 0, 0);
 		Assert.True(hero.CanTakeDown(near));
 		Assert.False(hero.CanTakeDown(far) || hero.CanTakeDown(hero) || hero.CanTakeDown(null));

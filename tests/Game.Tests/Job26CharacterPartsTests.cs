@@ -67,4 +67,37 @@ public class Job26CharacterPartsTests : EngineTest
 		Assert.True(hips.isKinematic && agent.enabled);
 		Assert.Empty(Errors);
 	}
+
+	[Fact]
+	public void EasesEndOnceBothWeightsArriveAndAReleasedHeadIsFree()
+	{
+		ikHandle grip = null, head = null, otherHead = null;
+		IKEffector hand = null;
+		EngineStandIn.Build(() =>
+		{
+			var hero = Make<CharacterControl>("Hero");
+			var ik = hero.gameObject.AddComponent<FullBodyBipedIK>();
+			(ik.references.leftHand, ik.references.head) = (Child("LeftHand", hero.transform).transform, Child("Head", hero.transform).transform);
+			hand = ik.solver.leftHandEffector;
+			hero.gameObject.AddComponent<LookAtIK>();
+			grip = Make<ikHandle>("Grip", hero.transform);
+			head = Make<ikHandle>("Head", hero.transform);
+			otherHead = Make<ikHandle>("OtherHead", hero.transform);
+			head.bodyPart = otherHead.bodyPart = ikHandle.BodyPart.HeadLookAt;
+		});
+		EngineStandIn.Step();
+		grip.TakeControl(0f, 1f, null, 0.25f);
+		EngineStandIn.Run(0.5f);
+		grip.Release();
+		EngineStandIn.Run(0.2f);
+		Assert.Equal((0f, 0f), (hand.positionWeight, hand.rotationWeight));
+		grip.TakeControl(0f, 1f);
+		grip.Release(0.3f);
+		EngineStandIn.Run(1f);
+		Assert.False(grip.HasControl());
+
+		Assert.True(head.TakeControl());
+		head.Release();
+		Assert.True(otherHead.TakeControl());
+	}
 }

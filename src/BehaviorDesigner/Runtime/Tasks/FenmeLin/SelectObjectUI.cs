@@ -21,16 +21,13 @@ namespace BehaviorDesigner.Runtime.Tasks.FenmeLin
 
         public override void OnStart()
         {
-            // Overwrites the shared variable itself, so a null value becomes the task's own
-            // GameObject from then on.
-            selectObject = GetDefaultGameObject(selectObject.Value);
             _ui = GameObject.FindObjectOfType<UiManager>();
 
             if (_ui != null)
             {
                 // The UI manager's own result decides Success or Failure. With no UI manager, the
                 // flag keeps its previous value.
-                _selected = _ui.SelectObject(selectObject.Value);
+                _selected = _ui.SelectObject(GetDefaultGameObject(selectObject.Value));
             }
         }
 
