@@ -19,6 +19,13 @@ static class Program
 		EngineStandIn.Run(3);
 
 		Console.WriteLine("PlayerPrefs file: " + prefs);
+		// The menu may load another scene by itself, e.g. the results of a finished mission.
+		if (Application.loadedLevelName != "main")
+		{
+			Console.WriteLine("Loads:    " + Application.loadedLevelName);
+			PlayerPrefs.Save();
+			return 0;
+		}
 		Console.WriteLine("Campaign: " + Shown(menu.txtCampaign));
 		Console.WriteLine("Missions: " + Shown(menu.txtMissions));
 		Console.WriteLine("Start:    " + menu.txtStart.text);

@@ -592,6 +592,11 @@ public class CharacterControl : MonoBehaviour {
 		return found;
 	}
 
+	// A collider entering this character's trigger is told which character it touched.
+	void OnTriggerEnter(Collider other) {
+		other.SendMessage("OnCharacterEnter", gameObject, SendMessageOptions.DontRequireReceiver);
+	}
+
 	void OnWeaponHit(int damage) {
 		if (damage > 0) {
 			Die();

@@ -55,7 +55,8 @@ namespace UnityEngine
 					tMax = Mathf.Min(tMax, Mathf.Max(t1, t2));
 					miss = tMin > tMax;
 				}
-				if (!miss) hits.Add(new RaycastHit { collider = c, distance = tMin, point = origin + dir * tMin, normal = -dir });
+				// tMin stays 0 only for a collider that holds the origin, and such a collider is not hit.
+				if (!miss && tMin > 0) hits.Add(new RaycastHit { collider = c, distance = tMin, point = origin + dir * tMin, normal = -dir });
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
 		}

@@ -25,6 +25,7 @@ namespace UnityEngine
 		internal bool m_Done;
 		object m_Wait;
 		float m_WaitUntil;
+		int m_Frame;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
@@ -42,7 +43,8 @@ namespace UnityEngine
 			if (m_Wait is WaitForEndOfFrame) return false;
 			if (m_Wait is WaitForSeconds) return Time.time >= m_WaitUntil;
 			if (m_Wait is Coroutine c) return c.m_Done;
-			return true;
+			// A null yield waits for a later frame than the one it was made in.
+			return Time.frameCount > m_Frame;
 		}
 
 		internal void Stop()
@@ -67,6 +69,7 @@ namespace UnityEngine
 				if (y is IEnumerator nested) { m_Stack.Push(nested); continue; }
 				if (y is Coroutine c && c.m_Done) continue;
 				m_Wait = y;
+				m_Frame = Time.frameCount;
 				if (y is WaitForSeconds w) m_WaitUntil = Time.time + w.m_Seconds;
 				return;
 			}

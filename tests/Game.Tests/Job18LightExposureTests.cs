@@ -30,6 +30,7 @@ public class Job18LightExposureTests : EngineTest
 			Make<RoomManager>("RoomManager");
 			hero = Make<CharacterControl>("Hero");
 			hero.tag = "Player";
+			hero.gameObject.AddComponent<BoxCollider>().size = new Vector3(1, 4, 1);
 			guard = Make<CharacterControl>("Guard");
 			guard.tag = "NPC";
 			guard.transform.position = new Vector3(12, 0, 0);

@@ -105,6 +105,7 @@ public class Job20InteractionsTests : EngineTest
 		EngineStandIn.Run(1f);
 		Assert.True(b.IsAlive() && !b.GetComponent<UseWeaponInteraction>().IsBusy());
 		ui.SelectObject(b.gameObject);
+		Assert.True(menu.contentSection.GetChild(menu.GetActiveItemCount() - 1).GetComponent<Button>().interactable);
 		menu.contentSection.GetChild(0).GetComponent<Button>().onClick.Invoke();
 		Assert.Null(ui.GetSelected());
 		EngineStandIn.Run(2f);

@@ -38,7 +38,29 @@ public class Job22TakeDownTests : EngineTest
 			guard.tag = "NPC";
 			guard.transform.position = new Vector3(i, 0, 0);
 			Child("takeDownFar", guard.transform).transform.localPosition = new Vector3(0, 0, -1);
-			guard.gameObject.AddComponent<TakeDownInteraction>();
+			guard.gameObject.AddComponent<BoxCollider>();
+			guard.gameObject.AddComponent<TakeDownInteraction>().allowDefaultActivation = true;
+		}
+		// Input listed after the hero, as a level may have it.
+		Make<Camera>("Main").tag = "MainCamera";
+		Make<UiManager>("UI");
+		var slot = Make<InteractionButtonUI>("Slot");
+		slot.gameObject.AddComponent<Button>();
+		slot.messageText = slot.gameObject.AddComponent<Text>();
+		Make<InteractionsUIHandler>("Bar").interactionsUI = new[] { slot.gameObject };
+		Make<InputManager>("Input");
+	}
+
+	static void DoubleTap(float x)
+	{
+		Camera.main.transform.position = new Vector3(x, 0, -5);
+		EngineStandIn.SetMousePosition(new Vector3(640, 360, 0));
+		for (int tap = 0; tap < 2; tap++)
+		{
+			EngineStandIn.SetMouseButton(0, true);
+			EngineStandIn.Step();
+			EngineStandIn.SetMouseButton(0, false);
+			EngineStandIn.Step();
 		}
 	}
 
@@ -59,7 +81,7 @@ public class Job22TakeDownTests : EngineTest
 			var guard = Find<CharacterControl>("Guard" + i);
 			var takeDown = guard.GetComponent<TakeDownInteraction>();
 			float delay = 0.3f * i - 0.1f;
-			takeDown.Interact(hero.gameObject, Vector3.zero);
+			DoubleTap(i);
 			EngineStandIn.Run(delay - 0.1f);
 			Assert.True(guard.IsAlive() && hero.GetPosition() == new Vector3(i, 0, -1));
 			EngineStandIn.Run(0.2f);

@@ -89,8 +89,12 @@ public class Job24WeaponsTests : EngineTest
 
 		Shoot(BulletKind.ExplosiveOnlyTarget).SendMessage("OnCollisionEnter", new Collision { collider = GameObject.Find("Prop1").GetComponent<Collider>() });
 		Shoot(BulletKind.Normal).SendMessage("OnCollisionEnter", new Collision { collider = GameObject.Find("Prop2").GetComponent<Collider>() });
+		var guard = Make<Rigidbody>("Guard").gameObject.AddComponent<CharacterControl>();
+		guard.tag = gun.TargetTag = "NPC";
+		guard.SendMessage("OnTriggerEnter", Shoot(BulletKind.Normal).GetComponent<Collider>());
 		EngineStandIn.Run(0.6f);
 		Assert.Equal(new[] { 3, 4, 3 }, hits);
+		Assert.False(guard.IsAlive());
 		Assert.True(Object.FindObjectOfType<GunBullet>() == null && GameObject.Find("Spark(Clone)") == null);
 		Assert.Empty(Errors);
 	}

@@ -16,7 +16,9 @@ namespace FenmeLin.UI{
 		}
 
 		public void AddCancel () {
-			GetListItem (_count++).GetComponent<UiInteractionButton> ().InitCancel (cancelLabel, cancelIcon);
+			UiInteractionButton b = GetListItem (_count++).GetComponent<UiInteractionButton> ();
+			b.InitCancel (cancelLabel, cancelIcon);
+			b.SetInteractable (true);
 		}
 
 		protected override void OnClearList () {
