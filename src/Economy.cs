@@ -109,11 +109,11 @@ public class Economy : MonoBehaviour {
 	}
 
 	public static int GetXpLevel() {
-		return 1 + StorageUtil.GetValueInt("eco.xp") / xpPerLevel;
+		return 1 + GetXp() / xpPerLevel;
 	}
 
 	public static float GetXpPercentage() {
-		return (StorageUtil.GetValueInt("eco.xp") % xpPerLevel) / (float)xpPerLevel;
+		return (GetXp() % xpPerLevel) / (float)xpPerLevel;
 	}
 
 	public static bool HasDeliveryReady() {
