@@ -78,14 +78,15 @@ public static class CharacterUtil
 		GameObject gObject = targetObject;
 		
 		if (CharacterUtil.IsCharacter (targetObject)) {
-			// GetCharacterRoot returns null for a tagged object with no CharacterControl on it or
-			// above it, and then .gameObject throws here.
-			gObject = CharacterUtil.GetCharacterRoot (targetObject).gameObject;
+			CharacterControl root = CharacterUtil.GetCharacterRoot (targetObject);
+			if (root != null) gObject = root.gameObject;
 		} else if (PropUtil.IsProp (targetObject)) {
-			gObject = PropUtil.GetPropRoot (targetObject).gameObject;
+			PropControl root = PropUtil.GetPropRoot (targetObject);
+			if (root != null) gObject = root.gameObject;
 		}
 
-		// Objects that are neither character nor prop come back unchanged.
+		// Objects that are neither character nor prop, or have no root above them, come back
+		// unchanged.
 		return gObject;
 	}
 

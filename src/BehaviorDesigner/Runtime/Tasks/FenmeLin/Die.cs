@@ -17,18 +17,13 @@ namespace BehaviorDesigner.Runtime.Tasks.FenmeLin
 				if (waitForCompletion.Value == true)
 					animComplete = false;
 				AnimationClip clip = animationClip.Value as AnimationClip;
-				// Checks the raw value, so a non-clip object yields a null clip passed to
-				// DieWithAnimation.
-				if (animationClip.Value != null)
+				if (clip != null)
 				{
 					cc.DieWithAnimation(clip, crossFadeTime.Value, duration.Value); // perform dying with this animation
 				}
 				else
 				{
 					cc.Die(); // let the character decide the dying animation
-					// Writes back to the shared variable, so later runs also stop waiting unless
-					// OnReset restores it.
-					waitForCompletion.Value = false;
 					animComplete = true;
 				}
 			}
@@ -40,7 +35,7 @@ namespace BehaviorDesigner.Runtime.Tasks.FenmeLin
 
 		public override TaskStatus OnUpdate()
 		{
-			if (waitForCompletion.Value == true && cc != null)
+			if (!animComplete && cc != null)
 			{
 				// Polls the character each frame until its dying animation stops.
 				animComplete = !cc.IsPlayingDyingAnimation();

@@ -36,9 +36,7 @@ namespace BehaviorDesigner.Runtime.Tasks.FenmeLin
             {
                 AnimationClip clip = animationClip.Value as AnimationClip;
 
-                // The check is on the raw value, so an object that is not an AnimationClip passes
-                // as a null clip.
-                if (animationClip.Value != null)
+                if (clip != null)
                 {
                     cc.OverrideAnimation(animationName.Value, clip);
                 }

@@ -39,9 +39,7 @@ namespace BehaviorDesigner.Runtime.Tasks.FenmeLin
 
                 AnimationClip clip = animationClip.Value as AnimationClip;
 
-                // The check is on the raw value, so a non-clip object still reaches the character
-                // as a null clip.
-                if (animationClip.Value != null)
+                if (clip != null)
                 {
                     cc.PlayCustomAnimation(clip, crossFadeTime.Value, duration.Value);
                 }

@@ -30,7 +30,7 @@ namespace BehaviorDesigner.Runtime.Tasks.FenmeLin
             {
                 AnimationClip clip = animationClip.Value as AnimationClip;
 
-                if (animationClip.Value != null)
+                if (clip != null)
                 {
                     cc.PlayCustomAnimationLooped(clip, crossFadeTime.Value);
                 }

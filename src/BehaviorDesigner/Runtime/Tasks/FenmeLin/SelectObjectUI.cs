@@ -22,11 +22,12 @@ namespace BehaviorDesigner.Runtime.Tasks.FenmeLin
         public override void OnStart()
         {
             _ui = GameObject.FindObjectOfType<UiManager>();
+            _selected = false;
 
             if (_ui != null)
             {
                 // The UI manager's own result decides Success or Failure. With no UI manager, the
-                // flag keeps its previous value.
+                // task fails.
                 _selected = _ui.SelectObject(GetDefaultGameObject(selectObject.Value));
             }
         }
