@@ -22,6 +22,7 @@ public class CompositeInteraction : ObjectInteraction
 		pos = 0;
 		directionStateFwd = true;
 		var run = true;
+		int passFrame = Time.frameCount; // frame the current pass through the list began in
 
 		if (interactionList != null && interactionList.Length > 0) {
 			// for each interaction in list, play synchronously
@@ -42,6 +43,11 @@ public class CompositeInteraction : ObjectInteraction
 					if (pos + 1 >= interactionList.Length) {
 						// end
 						if (loop) {
+							// A pass that took no frame waits one, so a list that finishes at once
+							// cannot spin forever.
+							if (passFrame == Time.frameCount)
+								yield return null;
+							passFrame = Time.frameCount;
 							// Bouncing from the last element steps back one, so the last element
 							// is not played twice in a row.
 							if (pingPong) {

@@ -11,6 +11,10 @@ public static class GameProgress {
 		return StorageUtil.GetValueInt(MissionKey("score", campaign, mission), 0);
 	}
 
+	public static bool HasMissionScore(int campaign, int mission) {
+		return PlayerPrefs.HasKey(MissionKey("score", campaign, mission));
+	}
+
 	public static void SetMissionScore(int campaign, int mission, int score) {
 		StorageUtil.SetValueInt(MissionKey("score", campaign, mission), score);
 	}

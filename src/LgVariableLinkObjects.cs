@@ -29,7 +29,10 @@ public class LgVariableLinkObjects : MonoBehaviour
     {
         _processing = true;
 
-        UpdateLink();
+        if (linkedObject != null && sourceObject != null)
+        {
+            UpdateLink();
+        }
     }
     void onActivatedSource(bool active)
     {

@@ -111,6 +111,7 @@ public class LgVariableSpawnObject : MonoBehaviour
 		int degrees = 0;
 		retRotation = GetSpawnRotation(rotation, out degrees);
 
+		location = GetSpawnLocation(location);
 		retLocation = location;
 
 		//this should move it relative to the sides of the transform
@@ -269,7 +270,7 @@ public class LgVariableSpawnObject : MonoBehaviour
 		
 		
 
-			Gizmos.color = Color.red;
+			Gizmos.color = gizmoColor;
 			Gizmos.DrawCube(loc, new Vector3(areaSize, 1.0f, areaSize));
 		}
 	}

@@ -46,10 +46,13 @@ public class MiniMapManager : MonoBehaviour
 				if (clonedObject.GetComponent<Renderer> ()) {
 					clonedObject.GetComponent<Renderer> ().material = defaultItemMaterial;
 				}
+				if (msi.startDisabled) {
+					clonedObject.gameObject.SetActive (false);
+				}
 			} else {
 				msi.transform.parent = _rootContent.transform;
 			}
-			if (msi.startDisabled) {
+			if (msi.startDisabled && !msi.staticScenery) {
 				msi.gameObject.SetActive (false);
 			}
 		}

@@ -24,7 +24,7 @@ public class ObjectShaderFX : MonoBehaviour
 	private Material _m;
 	private bool _enabled;
 
-	private Renderer[] _rs;
+	private Renderer[] _rs = new Renderer[0];
 	private Material[] _ms;
 
 	public enum EffectHandler {
@@ -110,6 +110,9 @@ public class ObjectShaderFX : MonoBehaviour
 		int i = 0;
 
 		foreach (Renderer renderer in _rs) {
+			// The silhouette materials were made for this effect, so they go as they are replaced.
+			if (_effect != EffectHandler.CustomMaterial)
+				Destroy (renderer.sharedMaterial);
 			// Restores in the same order the materials were saved in EnableEffect.
 			renderer.material = _ms [i];
 			i++;

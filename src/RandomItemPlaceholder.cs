@@ -62,12 +62,12 @@ public class RandomItemPlaceholder : MonoBehaviour
     }
 
     /// <summary>
-    /// Picks among active placeholders only, so call it after InitPlaceholders. With none found,
-    /// indexing the empty array throws.
+    /// Picks among active placeholders not yet assigned, so call it after InitPlaceholders. With
+    /// none found, indexing the empty array throws.
     /// </summary>
     public static RandomItemPlaceholder GetRandomPlaceholder()
     {
-        RandomItemPlaceholder[] list = GameObject.FindObjectsOfType<RandomItemPlaceholder>();
+        RandomItemPlaceholder[] list = System.Array.FindAll(GameObject.FindObjectsOfType<RandomItemPlaceholder>(), p => !p._isAssigned);
         return list[Random.Range(0,list.Length)];
     }
 

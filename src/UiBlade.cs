@@ -49,6 +49,9 @@ public class UiBlade : MonoBehaviour {
     public void CloseInstant() {
         rectTransform.position = startPos;
         childBlade = null;
+        if (parentBlade && parentBlade.childBlade == this) {
+            parentBlade.childBlade = null;
+        }
         gameObject.SetActive(false);
         bladeState = BladeState.HIDE_IDLE;
     }

@@ -109,9 +109,8 @@ public class UiLevelCompleteManager : MonoBehaviour {
 	    _supportMessage = StorageUtil.GetValue("gp.last-mission-supptxt", string.Empty);
 
 	    _highscore = GameProgress.GetMissionScore(_campaign, _mission);
-	    // A stored score of zero counts as a first completion, so a mission finished earlier with
-	    // a score of 0 gets XP again.
-	    _newMission = _highscore == 0;
+	    // Only a mission with no stored score counts as a first completion.
+	    _newMission = !GameProgress.HasMissionScore(_campaign, _mission);
 
 	    _stealthbonus = StorageUtil.GetValueInt("gp.result-stealth", 0);
 
@@ -158,9 +157,9 @@ public class UiLevelCompleteManager : MonoBehaviour {
 		
 		// Update highscore
 		int totalScore = objScore;
-		// The score is saved only when it beats the old best, so a tie or a lower score leaves the
-		// stored value unchanged.
-		if (totalScore > _highscore) {
+		// The score is saved on a first completion or when it beats the old best, so a tie or a
+		// lower score leaves the stored value unchanged.
+		if (totalScore > _highscore || _newMission) {
 			txtHighscore.text = "BEST STEALTH: " + totalScore;
 			GameProgress.SetMissionScore(_campaign, _mission, totalScore);
 		}
@@ -184,6 +183,10 @@ public class UiLevelCompleteManager : MonoBehaviour {
 		// On a first completion of a campaign's final mission, only Continue is shown, and it
 		// leads back to the main menu.
 		if (StorageUtil.GetValueInt("gp.last-final", 0) == 1 && _newMission) {
+			// Like the other buttons, Continue waits until the level-up panel is closed.
+			while (FindObjectOfType<UiLevelUp>().IsUiActive()) {
+				yield return new WaitForEndOfFrame();
+			}
 			continueButton.SetActive(true);
 			campaignCompletedRoot.SetActive(true);
 		}

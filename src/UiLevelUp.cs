@@ -73,6 +73,8 @@ public class UiLevelUp : MonoBehaviour {
 
 	public void OnClaim() {
 	   rootUI.SetActive(false);
+	   rewardRoot.SetActive(false);
+	   claim.SetActive(false);
 	   backButtonTopBar.SetActive(_wasBackActive);
 
 	   Economy.AddCash(defaultCashReward);

@@ -27,9 +27,9 @@ public class UiShop : MonoBehaviour {
 
 	/// <summary>
 	/// Escape closes only an open shop; UiShopManager checks IsShopOpen before leaving to the main
-	/// menu.
+	/// menu. It closes after every Update has run, so those checks still see it open.
 	/// </summary>
-	void Update() {
+	void LateUpdate() {
 		if (Input.GetKeyUp(KeyCode.Escape) && uiRoot.activeSelf) {
 			CloseShop();
 		}

@@ -23,6 +23,18 @@ public class Location : MonoBehaviour {
 		UpdateLightState ();
 	}
 
+	void OnDestroy () {
+		// release the callbacks, so lights that live on no longer reach this location
+		if (withinLight != null) {
+			withinLight.OnChangeState -= OnLightChange;
+		}
+		foreach (LightHandler lh in multipleLights) {
+			if (lh != null) {
+				lh.OnChangeState -= OnLightChange;
+			}
+		}
+	}
+
 	/// <summary>
 	/// The location counts as lit if withinLight or any non-null entry in multipleLights reports
 	/// on; it is dark only when none do.

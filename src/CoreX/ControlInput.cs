@@ -121,6 +121,12 @@ namespace CoreX
             PatchEventSystems();
         }
 
+        void OnDestroy()
+        {
+            // the keyboard hook is static, so it goes with this object
+            ReInput.InputSourceUpdateEvent -= onUpdateRewiredFallbackInput;
+        }
+
         /// <summary>
         /// alwaysUpdateModules is not passed on, so PatchEventSystem always receives the default
         /// false from here.

@@ -181,6 +181,30 @@ public class Job03LoadoutShopTests : EngineTest
 	}
 
 	[Fact]
+	public void AParentHidesWhereItStandsOnceItsPushingChildClosedAtOnce()
+	{
+		UiBlade parent = null, child = null;
+		EngineStandIn.Build(() =>
+		{
+			var canvas = Make<Canvas>("Canvas").transform;
+			parent = Ui<UiBlade>("Parent", canvas);
+			child = Ui<UiBlade>("Child", canvas);
+			child.transform.position = new Vector3(500, 0, 0);
+			(child.parentBlade, child.pushParent) = (parent, true);
+		});
+		EngineStandIn.Step();
+		parent.ShowBlade(true);
+		EngineStandIn.Run(0.1f);
+		child.ShowBlade(true);
+		EngineStandIn.Run(0.5f);
+		Assert.Equal(-500f, parent.transform.position.x);
+		child.CloseInstant();
+		parent.ShowBlade(false);
+		EngineStandIn.Run(0.5f);
+		Assert.Equal((-500f, false), (parent.transform.position.x, parent.gameObject.activeSelf));
+	}
+
+	[Fact]
 	public void VirtualGoodRules()
 	{
 		var deep = Good("Deep", VG.Upgrade, 1);

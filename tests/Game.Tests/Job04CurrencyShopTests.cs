@@ -15,9 +15,12 @@ public class Job04CurrencyShopTests : EngineTest
 	{
 		UiShop shop = null;
 		UiShopOffer cash = null, diamonds = null, lives = null;
+		UiLoading loading = null;
 		EngineStandIn.Build(() =>
 		{
 			shop = BuildShop(null);
+			Make<UiShopManager>("ShopManager");
+			(loading = Make<UiLoading>("Loading")).rootLoadingUI = Child("LoadingUI", loading.transform);
 			UiShopOffer Offer(UiShopTabButton tab) { return Make<UiShopOffer>("Offer", tab.rootContent.transform); }
 			cash = Offer(shop.tabCash);
 			cash.earnCash = 5000;
@@ -53,7 +56,7 @@ public class Job04CurrencyShopTests : EngineTest
 		shop.OpenShopUi();
 		Assert.True(Selected(shop.tabSpecial));
 		EngineStandIn.TapKey(KeyCode.Escape);
-		Assert.False(shop.IsShopOpen() || Selected(shop.tabSpecial));
+		Assert.False(shop.IsShopOpen() || Selected(shop.tabSpecial) || loading.rootLoadingUI.activeSelf);
 		Assert.Empty(Errors);
 	}
 }

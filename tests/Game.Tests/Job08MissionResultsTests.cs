@@ -121,6 +121,21 @@ public class Job08MissionResultsTests : EngineTest
 	}
 
 	[Fact]
+	public void AZeroScoreFirstCompletionIsKeptSoTheReplayGivesNoXp()
+	{
+		var m = OpenMissions();
+		GameProgress.StartNewMission(m.selectedCampaign, m.selectedMission);
+		for (int run = 0; run < 2; run++)
+		{
+			GameProgress.CompleteMission(0);
+			EngineStandIn.LoadScene("levelcomplete");
+			EngineStandIn.Run(0.5f);
+			Assert.Equal(run == 0, lc.txtXPLabel.gameObject.activeSelf);
+			lc.RetryMission();
+		}
+	}
+
+	[Fact]
 	public void TheFinalMissionCompletesTheCampaignAndContinueLeadsToANewCampaign()
 	{
 		var m = OpenMissions();

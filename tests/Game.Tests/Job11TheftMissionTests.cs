@@ -64,6 +64,8 @@ public class Job11TheftMissionTests : EngineTest
 	{
 		Start(3);
 		Assert.Equal((spot.transform.position, false, false), (loot.transform.position, vase.activeSelf, backup.gameObject.activeSelf));
+		var spare = At<RandomItemPlaceholder>("Spare", 9);
+		for (int i = 0; i < 4; i++) Assert.Same(spare, RandomItemPlaceholder.GetRandomPlaceholder());
 		Assert.Single(Object.FindObjectsOfType<RandomDoor>(), d => d.IsPlayerStart());
 		Assert.Equal((lit.transform.position, true), (patrol.transform.position, Tags.HasTag(lit.gameObject, "LocationUsed")));
 

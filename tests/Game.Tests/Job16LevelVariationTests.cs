@@ -40,6 +40,7 @@ public class Job16LevelVariationTests : EngineTest
 			var flip = flipped.gameObject.AddComponent<LgVariableLinkObjects>();
 			flip.sourceObject = never;
 			flip.flipLink = true;
+			Make<LgVariableLinkObjects>("LooseLink").sourceObject = never;
 			var prop = Make<LgVariableStaticPropMaterial>("Prop");
 			prop.styleList = new[] { "*tok", "*LON", "" };
 			prop.materialList = new[] { new Material(Shader.Find("Standard")) { name = "tokyo" }, london, null };
@@ -126,9 +127,11 @@ public class Job16LevelVariationTests : EngineTest
 			spawner = Make<LgVariableRandomObject>("Crate");
 			spawner.spawnChance = 1;
 			spawner.prefabs = new[] { tokyo, london };
+			spawner.randomizeLocation = new Vector3(0, 0, -2);
 		});
 		EngineStandIn.Step();
 		Assert.Equal("LondonCrate(Clone)", spawner.GetInstance().name);
+		Assert.InRange(spawner.GetInstance().transform.position.z, -2f, -0.001f);
 		Assert.True(spawner.GetInstance().activeInHierarchy);
 		Assert.Null(GameObject.Find("TokyoCrate(Clone)"));
 	}

@@ -49,7 +49,9 @@ public class Job20InteractionsTests : EngineTest
 			bar.stopInteractionUI = Make<StopDragButton>("StopDrag", bar.transform);
 			menu = Make<UiInteractionContext>("Menu");
 			menu.contentSection = Child("Rows", menu.transform).transform;
-			Make<UiInteractionButton>("Row", menu.contentSection);
+			var row = Make<UiInteractionButton>("Row", menu.contentSection);
+			row.iconUI = row.gameObject.AddComponent<Image>();
+			menu.cancelIcon = new Sprite();
 			hero = Make<CharacterControl>("Hero");
 			hero.tag = "Player";
 			hero.gameObject.AddComponent<NavMeshAgent>();
@@ -84,6 +86,7 @@ public class Job20InteractionsTests : EngineTest
 		Assert.True(bar.interactionsUI[2].activeSelf && !Slot(1).GetComponent<Button>().interactable);
 		Assert.Equal("need to select weapon", Slot(1).messageText.text);
 		Assert.Equal(3, menu.GetActiveItemCount());
+		Assert.Same(menu.cancelIcon, menu.contentSection.GetChild(2).GetComponent<UiInteractionButton>().iconUI.sprite);
 		Tap(300);
 		EngineStandIn.Run(1.2f);
 		Assert.False(a.IsAlive() || ui.GetSelected());
@@ -156,6 +159,11 @@ public class Job20InteractionsTests : EngineTest
 		Assert.False(run.IsBusy() || steps[2].IsBusy());
 		EngineStandIn.Run(0.1f);
 		Assert.True(System.Array.TrueForAll(steps, s => !s.IsBusy()));
+		var idle = new GameObject("Idle").AddComponent<CompositeInteraction>();
+		(idle.interactionList, idle.loop) = (new ObjectInteraction[2], true);
+		Assert.True(System.Threading.Tasks.Task.Run(() => idle.Interact(null, Vector3.zero)).Wait(2000));
+		EngineStandIn.Step();
+		Assert.True(idle.IsBusy());
 		steps[0].enabled = false;
 		Assert.Equal(ObjectInteraction.AvailabilityState.NotAvailable, steps[0].CheckAvailibility(null, Vector3.zero));
 	}

@@ -22,7 +22,7 @@ public class Job23GogglesMinimapTests : EngineTest
 		GoggleManager goggles = null;
 		UiCustomButton night = null, heat = null, mapButton = null;
 		LightHandler lamp = null;
-		MiniMapSceneItem marker = null;
+		MiniMapSceneItem marker = null, vent = null;
 		CharacterControl guard = null;
 		var flat = new Material(Shader.Find("Unlit"));
 		EngineStandIn.Build(() =>
@@ -51,6 +51,7 @@ public class Job23GogglesMinimapTests : EngineTest
 			marker.staticScenery = false;
 			marker.linkTo = guard.gameObject;
 			marker.autoHandleLink = true;
+			(vent = Make<MeshRenderer>("Vent").gameObject.AddComponent<MiniMapSceneItem>()).startDisabled = true;
 		});
 		EngineStandIn.Step();
 
@@ -65,6 +66,7 @@ public class Job23GogglesMinimapTests : EngineTest
 		Assert.Equal(9, clone.gameObject.layer);
 		Assert.Same(flat, clone.GetComponent<Renderer>().sharedMaterial);
 		Assert.Equal(0, GameObject.Find("Wall").layer);
+		Assert.True(vent.gameObject.activeSelf && !root.Find("Vent(Clone)").gameObject.activeSelf);
 
 		int mask = trans.cullingMask;
 		Click(mapButton);

@@ -28,6 +28,18 @@ public class Job25HudButtonsTests : EngineTest
 		return b;
 	}
 
+	// A HUD list whose first template makes one button per gun of the current player.
+	static UiCustomButton GunButtons(out UiCustomButtonList hud)
+	{
+		hud = Make<UiCustomButtonList>("Hud");
+		hud.templateRoot = Child("Templates", hud.transform).transform;
+		hud.contentSection = Child("Content", hud.transform).transform;
+		var weapon = Template("Weapon", hud.templateRoot, 0);
+		weapon.creationType = UiCustomButton.CreationType.ItemsCurrentPlayer;
+		weapon.filterGroup = "gun";
+		return weapon;
+	}
+
 	[Fact]
 	public void Job25ButtonsPerPlayerItemToggleWeaponsStanceDragAndAutoAndFeedTheirTrees()
 	{
@@ -44,12 +56,7 @@ public class Job25HudButtonsTests : EngineTest
 			Item("emp", "emp", hero.transform);
 			guard = Make<BoxCollider>("Guard").gameObject.AddComponent<CharacterControl>();
 			guard.transform.position = new Vector3(0, 0, 5);
-			hud = Make<UiCustomButtonList>("Hud");
-			hud.templateRoot = Child("Templates", hud.transform).transform;
-			hud.contentSection = Child("Content", hud.transform).transform;
-			var weapon = Template("Weapon", hud.templateRoot, 0);
-			weapon.creationType = UiCustomButton.CreationType.ItemsCurrentPlayer;
-			weapon.filterGroup = "gun";
+			var weapon = GunButtons(out hud);
 			weapon.builtInLogicItem = UiCustomButton.LogicHandlingItem.selectHolsterWeapon;
 			var tree = weapon.onClick = weapon.gameObject.AddComponent<BehaviorTree>();
 			foreach (string n in new[] { "m.button", "m.item", "m.player", "m.selected" }) tree.SetVariable(n, new SharedGameObject());
@@ -110,6 +117,26 @@ public class Job25HudButtonsTests : EngineTest
 		hero.DeleteItem("rifle");
 		EngineStandIn.Step();
 		Assert.Equal(5, hud.GetListCount());
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void AListStartedWithNoPlayerFollowsTheFirstOne()
+	{
+		UiCustomButtonList hud = null;
+		CharacterControl hero = null;
+		EngineStandIn.Build(() =>
+		{
+			Make<GameManager>("GameManager");
+			hero = Make<CharacterControl>("Hero");
+			Item("pistol", "gun", hero.transform);
+			GunButtons(out hud);
+		});
+		EngineStandIn.Step();
+		Assert.Equal(0, hud.GetListCount());
+		hero.tag = "Player";
+		GameManager.instance.GetCurrentPlayer();
+		Assert.Equal(1, hud.GetListCount());
 		Assert.Empty(Errors);
 	}
 }

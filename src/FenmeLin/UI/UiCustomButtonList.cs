@@ -18,8 +18,12 @@ namespace FenmeLin.UI{
 		private CharacterControl trackedPlayer;
 
 		void OnDestroy(){
-			// Unsubscribes from the GameManager so it does not call into a destroyed list.
+			// Unsubscribes from the GameManager and the tracked player so neither calls into a
+			// destroyed list.
 			_gm.OnChangePlayer -= onChangePlayer;
+			if (trackedPlayer) {
+				trackedPlayer.OnChangeItemCount -= onPlayerItemCountChange;
+			}
 		}
 
 		void onChangePlayer(CharacterControl cc){
@@ -29,7 +33,9 @@ namespace FenmeLin.UI{
 				trackedPlayer.OnChangeItemCount -= onPlayerItemCountChange;
 			}
 			trackedPlayer = cc;
-			trackedPlayer.OnChangeItemCount += onPlayerItemCountChange;
+			if (trackedPlayer) {
+				trackedPlayer.OnChangeItemCount += onPlayerItemCountChange;
+			}
 			ClearList ();
 			PopulateInventoryList ();
 		}

@@ -6,7 +6,7 @@ namespace FenmeLin.UI{
 
 		public Text labelUI;
 		public Text shortMessageUI;
-		public Sprite iconUI;
+		public Image iconUI;
 
 		//exclusive for interaction buttons..
 		private ObjectInteraction attachedInteraction;
@@ -55,7 +55,7 @@ namespace FenmeLin.UI{
 				shortMessageUI.text = shortMessage;
 			}
 			if (iconUI) {
-				iconUI = icon;
+				iconUI.sprite = icon;
 			}
 		}
 
