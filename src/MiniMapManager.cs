@@ -51,9 +51,9 @@ public class MiniMapManager : MonoBehaviour
 				}
 			} else {
 				msi.transform.parent = _rootContent.transform;
-			}
-			if (msi.startDisabled && !msi.staticScenery) {
-				msi.gameObject.SetActive (false);
+				if (msi.startDisabled) {
+					msi.gameObject.SetActive (false);
+				}
 			}
 		}
 		// Map content stays hidden until ShowMap(true).
