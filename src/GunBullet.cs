@@ -39,7 +39,7 @@ public class GunBullet : WeaponKitBase
             {
                 HitExplosion(refGun.TargetTag, RigidBodyHitForce, RigidBodyHitRadious, transform.position, refGun.damageFar, refGun.damageNear);
             }
-            Transform effect = Instantiate(HitEffect, transform.position, transform.rotation) as Transform;
+            Transform effect = Instantiate(HitEffect, transform.position, transform.rotation);
             // The hit effect lasts 0.5 s, apart from the bullet's own lifetime.
             Destroy(effect.gameObject, 0.5f);
             Destroy(gameObject);
@@ -73,7 +73,7 @@ public class GunBullet : WeaponKitBase
         hitDone = true;
         Destroy(gameObject);
 		// Destroy is deferred to the end of the frame, so transform is still readable here.
-		Transform effect = Instantiate (HitEffect, transform.position, transform.rotation) as Transform;
+		Transform effect = Instantiate (HitEffect, transform.position, transform.rotation);
 		Destroy (effect.gameObject, 0.5f);
     }
 	/// <summary>
@@ -103,7 +103,7 @@ public class GunBullet : WeaponKitBase
 				HitNoForce(co.GetComponent<Rigidbody>(), refGun.damageNear, refGun.TargetTag);
 			}
 			Destroy(gameObject);
-			Transform effect = Instantiate (HitEffect, transform.position, transform.rotation) as Transform;
+			Transform effect = Instantiate (HitEffect, transform.position, transform.rotation);
 			Destroy (effect.gameObject, 0.5f);
 		}
 	}

@@ -117,6 +117,6 @@ public class LgVariableRandomObject : LgVariableSpawnObject
         Vector3 loc;
         Vector3 rot;
         GetSpawnPosition(transform.position,transform.eulerAngles,out loc,out rot);
-        return Instantiate(prefab,loc,Quaternion.Euler(rot)) as GameObject;
+        return Instantiate(prefab,loc,Quaternion.Euler(rot));
 	}
 }

@@ -18,7 +18,7 @@ public class RenderPath : MonoBehaviour
 		line = gameObject.GetComponent<LineRenderer> ();
 		line.enabled = false;
 		if (destinationIndicator != null) {
-			_dindi = Instantiate (destinationIndicator) as GameObject;
+			_dindi = Instantiate (destinationIndicator);
 			_dindi.SetActive (false);
 		}
 	}

@@ -47,7 +47,7 @@ public class SecuritySystemManager : MonoBehaviour
 		if (_alarmOn) {
 			if(!_gm.IsGameOver() && !_gm.IsLevelComplete() && !_gm.IsPaused()) {
 				timeRemaining -= Time.deltaTime;
-				_alarmedTime.text = "" + FormatTimeRemaining ();
+				_alarmedTime.text = FormatTimeRemaining ();
 			}
 			if (timeRemaining < 0 && !_gm.IsGameOver() && !_gm.IsLevelComplete()) {
 				_gm.GameOver();
@@ -66,7 +66,7 @@ public class SecuritySystemManager : MonoBehaviour
 			if(min < 10){
 				res += "0";
 			}
-			res += "" + min;
+			res += min;
 			res += ":";
 			int sec = (int)(timeRemaining - min*60);
 			if(sec < 10) {
@@ -81,7 +81,7 @@ public class SecuritySystemManager : MonoBehaviour
 				if(timeRemaining < 10) {
 					res += "0";
 				}
-				res += "" + (int)timeRemaining;
+				res += (int)timeRemaining;
 			}
 		}
 

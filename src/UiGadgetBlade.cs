@@ -73,7 +73,7 @@ public class UiGadgetBlade : UiBlade
                 {
                     txtUpgradesButton.transform.parent.gameObject.SetActive(true);
                     // For example 1 of 3 upgrades owned shows "UPGRADES 1/3".
-                    txtUpgradesButton.text = "UPGRADES " + GetUpgradesFitted() + "/" + _selected.upgrades.Length + string.Empty;
+                    txtUpgradesButton.text = "UPGRADES " + GetUpgradesFitted() + "/" + _selected.upgrades.Length;
                 }
                 imgCash.gameObject.SetActive(false);
                 txtPrice.gameObject.SetActive(false);

@@ -300,7 +300,7 @@ public class UiLeaderboards : MonoBehaviour
             true,
             delegate (string response, object cbObject)
             {
-                Debug.Log(response.ToString());
+                Debug.Log(response);
                 var data = JsonMapper.ToObject(response);
                 var lb = data["data"]["leaderboard"];
 

@@ -122,8 +122,8 @@ public class UiLevelCompleteManager : MonoBehaviour {
 
 	    // XP is only granted for a first completion, so the XP counter is hidden on replays.
 	    if (!_newMission) {
-	        ((Component) txtXPTotal).gameObject.SetActive(false);
-		    ((Component) txtXPLabel).gameObject.SetActive(false);
+	        txtXPTotal.gameObject.SetActive(false);
+		    txtXPLabel.gameObject.SetActive(false);
 	    }
 	    
 	    // This flag is set here, and ShowResults and Continue read gp.last-final again to choose
@@ -136,8 +136,8 @@ public class UiLevelCompleteManager : MonoBehaviour {
 
     void SecObjSetDoneUI(Text txtObj, bool completed)
     {
-	    ((Component) txtObj.transform.GetChild(0)).gameObject.SetActive(completed);
-		((Component) txtObj.transform.GetChild(1)).gameObject.SetActive(!completed);
+	    txtObj.transform.GetChild(0).gameObject.SetActive(completed);
+		txtObj.transform.GetChild(1).gameObject.SetActive(!completed);
     }
 
     IEnumerator ShowResults()

@@ -56,14 +56,14 @@ public class UiWeaponUpgradesBlade : UiBlade
                     newDesc.name = _selected.upgrades[i].itemName;
                     var ugBtn = newDesc.GetComponent<UiUpgradeButton>();
                     ugBtn.virtualGood = _selected.upgrades[i];
-                    newDesc.gameObject.SetActive(true);
+                    newDesc.SetActive(true);
 
                     listItems.Add(newDesc);
                 }
 
                 // The template stays in the scene as the clone source but hidden, so it never
                 // shows as an extra row.
-                upgradeItemTemplate.gameObject.SetActive(false);
+                upgradeItemTemplate.SetActive(false);
             }
         }
     }

@@ -320,11 +320,11 @@ public class ikHandle : MonoBehaviour {
 	public void SetHandleFromBodyPart (bool position = true, bool rotation = true)
 	{
 		if (position) {
-			transform.position = _bptrans.transform.position;
+			transform.position = _bptrans.position;
 		}
 		
 		if (rotation) {
-			transform.rotation = _bptrans.transform.rotation;
+			transform.rotation = _bptrans.rotation;
 		}
 	}
 	

@@ -41,7 +41,7 @@ namespace BehaviorDesigner.Runtime
 
 		public override string ToString()
 		{
-			return (object)Value == null ? "null" : Value.ToString();
+			return Value == null ? "null" : Value.ToString();
 		}
 	}
 
