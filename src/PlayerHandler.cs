@@ -50,8 +50,7 @@ public class PlayerHandler : MonoBehaviour {
 						cs = c.gameObject.AddComponent<CharacterSounds>();
 					}
 					cs.audioDie = takeDownAudio;
-					Transform vp = c.transform.FindChild("takeDownFar");
-					_player.takeDownVictimMarker = vp;
+					_player.takeDownVictimMarker = c.transform.FindChild("takeDownFar");
 				}
 				// Stops a second animation pick while the same takedown is pending. The flag
 				// clears only once IsTakingDown(false) reports false.

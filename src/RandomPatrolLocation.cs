@@ -80,8 +80,7 @@ public class RandomPatrolLocation : MonoBehaviour
                     {
                         // The last corner is the reachable point nearest the spot, which may
                         // differ from the spot itself.
-                        Vector3 calculatePos = path.corners[path.corners.Length - 1];
-                        transform.position = calculatePos;
+                        transform.position = path.corners[path.corners.Length - 1];
 
                         Tags.AddTag(locationPlace.gameObject, "LocationUsed");
                         _locations.Remove(locationPlace);

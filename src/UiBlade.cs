@@ -222,7 +222,6 @@ public class UiBlade : MonoBehaviour {
                         rtParent = null;
                     }
                 }
-                rtParent = parentBlade.GetComponent<RectTransform>();
             }
 
             yield return new WaitForEndOfFrame();

@@ -163,8 +163,7 @@ public class UiDailyButton : MonoBehaviour
         string sS = ":" + (s < 10 ? "0" : string.Empty);
         string sM = ":" + (m < 10 ? "0" : string.Empty);
         string sH = string.Empty + (h < 10 ? "0" : string.Empty);
-        string ret = "WAITING FOR NEW MISSION: " + sH + h + sM + m + sS + s;
-        return ret;
+        return "WAITING FOR NEW MISSION: " + sH + h + sM + m + sS + s;
     }
 
     public void GetTimeLeft(out int days, out int hours, out int minutes, out int seconds)

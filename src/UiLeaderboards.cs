@@ -178,8 +178,7 @@ public class UiLeaderboards : MonoBehaviour
             // any further request and the results tab stays empty.
             if (versions.Count >= 2)
             {
-                var versionIdString = versions[1]["versionId"].ToString();
-                var versionID = int.Parse(versionIdString);
+                var versionID = int.Parse(versions[1]["versionId"].ToString());
                 _LoadLeaderboardResults(leaderboardID, versionID, lbEntryWeeklyResults);
             }
             else
@@ -352,8 +351,6 @@ public class UiLeaderboards : MonoBehaviour
 
     private void _SetNickname(string name)
     {
-        var profileId = BrainCloudWrapper.GetInstance().GetStoredProfileId();
-        var identService = BrainCloudClient.Instance.IdentityService;
         var playerStateService = BrainCloudClient.Instance.PlayerStateService;
 
         // The scene reloads on both success and failure so the list is fetched again. After a

@@ -142,7 +142,6 @@ public class UiLevelCompleteManager : MonoBehaviour {
 
     IEnumerator ShowResults()
     {
-	    int earnCash = 0;
 	    int objScore = 0;
 
 		// The previous best is shown first, before the new score is compared with it.

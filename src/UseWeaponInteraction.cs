@@ -127,8 +127,7 @@ public class UseWeaponInteraction : ObjectInteraction
 				}
 			}
 			if(cc != null) {
-				string ret = GetWeaponToUse(cc);
-				return !string.IsNullOrEmpty(ret);
+				return !string.IsNullOrEmpty(GetWeaponToUse(cc));
 			}
 		}
 		return false;

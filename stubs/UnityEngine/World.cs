@@ -355,8 +355,7 @@ namespace UnityEngine
 			}
 			foreach (Transform child in source.transform.m_Children)
 			{
-				GameObject cc = CopyObjects(child.gameObject, map);
-				cc.transform.SetParent(go.transform, false);
+				CopyObjects(child.gameObject, map).transform.SetParent(go.transform, false);
 			}
 			return go;
 		}

@@ -117,7 +117,6 @@ namespace BrainCloud
         internal static readonly Dictionary<string, Profile> Profiles = new Dictionary<string, Profile>();
         internal static readonly Dictionary<string, Board> Boards = new Dictionary<string, Board>();
 
-        private static readonly DateTime UnixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
         private static readonly DateTime WeekEpoch = new DateTime(1970, 1, 5, 0, 0, 0, DateTimeKind.Utc); // a Monday
 
         internal static DateTime Now()
@@ -126,7 +125,7 @@ namespace BrainCloud
             return t.Kind == DateTimeKind.Local ? t.ToUniversalTime() : DateTime.SpecifyKind(t, DateTimeKind.Utc);
         }
 
-        internal static long Millis(DateTime t) { return (long)Math.Floor((t - UnixEpoch).TotalMilliseconds); }
+        internal static long Millis(DateTime t) { return (long)Math.Floor((t - DateTime.UnixEpoch).TotalMilliseconds); }
         internal static int VersionAt(DateTime t) { return (int)Math.Floor((t - WeekEpoch).TotalDays / 7) + 1; }
         internal static DateTime VersionStart(int v) { return WeekEpoch.AddDays(7.0 * (v - 1)); }
 
