@@ -18,9 +18,9 @@ public static class CharacterUtil
 
 		// The object itself wins first: a root is found even when it carries neither character
 		// tag.
-		CharacterControl test = go.GetComponent<CharacterControl> ();
-		if (test) {
-			return test;
+		CharacterControl cc = go.GetComponent<CharacterControl> ();
+		if (cc) {
+			return cc;
 		}
 		
 		// Only tagged objects walk up the parents; an untagged child of a character returns null.
@@ -28,9 +28,9 @@ public static class CharacterUtil
 			Transform parent = go.transform.parent;
 			
 			while( parent ) {
-				test = parent.gameObject.GetComponent<CharacterControl> ();
-				if( test ) {
-					return test;
+				cc = parent.gameObject.GetComponent<CharacterControl> ();
+				if( cc ) {
+					return cc;
 				}
 				parent = parent.parent;
 			}

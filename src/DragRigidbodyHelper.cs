@@ -12,7 +12,7 @@ public class DragRigidbodyHelper : MonoBehaviour
     public void Attach(Transform t, Rigidbody connectedBody)
     {
         _attach = t;
-        InitComponenents(connectedBody);
+        InitComponents(connectedBody);
         if (!enabled)
         {
             // script is disabled to not accidentally reset the
@@ -32,7 +32,7 @@ public class DragRigidbodyHelper : MonoBehaviour
         }
     }
 
-    private void InitComponenents(Rigidbody connectedBody)
+    private void InitComponents(Rigidbody connectedBody)
     {
         _rb = GetComponent<Rigidbody>();
         if (_rb == null)

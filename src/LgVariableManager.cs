@@ -93,11 +93,11 @@ public class LgVariableManager : MonoBehaviour
         {   
 		    // A counter stored in PlayerPrefs is added to the frame count and time, so runs
 		    // started on the same frame still get different seeds.
-		    int defaultVal = PlayerPrefs.GetInt("lg.seed",1);
-			seed = (int) (Time.frameCount + Time.unscaledTime + defaultVal);
+		    int seedCounter = PlayerPrefs.GetInt("lg.seed",1);
+			seed = (int) (Time.frameCount + Time.unscaledTime + seedCounter);
 
-            defaultVal++;
-            PlayerPrefs.SetInt("lg.seed",defaultVal);
+            seedCounter++;
+            PlayerPrefs.SetInt("lg.seed",seedCounter);
 
             PlayerPrefs.Save();
         }

@@ -70,11 +70,11 @@ public class LgVariableRandomObject : LgVariableSpawnObject
             int val = Random.Range(0,count);
             GameObject inst = CreateInstance(validIndexes[val]);
             SetInstance(inst);
-            LgVariableInstance instomp = inst.GetComponent<LgVariableInstance>();
-            if (instomp != null)
+            LgVariableInstance variableInstance = inst.GetComponent<LgVariableInstance>();
+            if (variableInstance != null)
             {
-                instomp.OnInit();
-                instomp.OnActive(true,this,GetManager());
+                variableInstance.OnInit();
+                variableInstance.OnActive(true,this,GetManager());
             }
         }
     }

@@ -14,7 +14,7 @@ public class LgVariableSpawnObject : MonoBehaviour
     public float areaSize = 1.0f;
 	public Color gizmoColor = Color.green;
 
-    private bool _isCaculating = true;
+    private bool _isCalculating = true;
     private bool _isActive = false;
     private bool _canSpawn = false;
 
@@ -46,7 +46,7 @@ public class LgVariableSpawnObject : MonoBehaviour
 
     public bool IsCalculating()
     {
-        return _isCaculating;
+        return _isCalculating;
     }
     public GameObject GetInstance()
     {
@@ -298,7 +298,7 @@ public class LgVariableSpawnObject : MonoBehaviour
 
         // While calculating, ForceOff only counts and does not deactivate; Activate below applies
         // the result.
-        _isCaculating = true;
+        _isCalculating = true;
         OnInit();
 		_canSpawn = OnSpawnChance() > Random.Range(0.0f,1.0f);
         if (_forceOff > 0)
@@ -310,7 +310,7 @@ public class LgVariableSpawnObject : MonoBehaviour
             active = _canSpawn;
         }
 
-        _isCaculating = false;
+        _isCalculating = false;
 		Activate(active);
 
         if(OnCalculated != null)
@@ -371,7 +371,7 @@ public class LgVariableSpawnObject : MonoBehaviour
             _forceOff --;
         }
 
-        if (!_isCaculating)
+        if (!_isCalculating)
         {
             if (_forceOff > 0)
             {

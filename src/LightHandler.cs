@@ -32,7 +32,7 @@ public class LightHandler : MonoBehaviour {
 	[HideConditional("isStaticSource", false)]
 	public bool flicker;
 
-	private float intesityOrig;
+	private float intensityOrig;
 	private GameManager _gm;
 	private bool died;
 	private Transform _parentModelHeat;
@@ -50,7 +50,7 @@ public class LightHandler : MonoBehaviour {
 		if(attachedLight) {
 			// Base intensity that TurnOn and the wobble restore to; captured before any coroutine
 			// alters it.
-			intesityOrig = attachedLight.intensity;
+			intensityOrig = attachedLight.intensity;
 		}
 
 		PropControl pc = GetComponent<PropControl>();
@@ -162,7 +162,7 @@ public class LightHandler : MonoBehaviour {
 				attachedLight.intensity -= Time.deltaTime * intensityWobbleSpeed;
 				yield return new WaitForEndOfFrame();
 			}
-			while(attachedLight.intensity < intesityOrig) {
+			while(attachedLight.intensity < intensityOrig) {
 				attachedLight.intensity += Time.deltaTime * intensityWobbleSpeed;
 				yield return new WaitForEndOfFrame();
 			}
@@ -201,7 +201,7 @@ public class LightHandler : MonoBehaviour {
 	}
 
 	public void TurnOn(bool turnOn) {
-		attachedLight.intensity = turnOn ? intesityOrig : 0;	
+		attachedLight.intensity = turnOn ? intensityOrig : 0;	
 
 		if(modelAlive && modelDead) {
 			modelAlive.SetActive(turnOn);

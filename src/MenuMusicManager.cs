@@ -41,11 +41,11 @@ public class MenuMusicManager : MonoBehaviour {
     IEnumerator _stopMusicSmooth() {
         var audioS = _as;
         if ( audioS != null ) {
-            const float FADEOUT_TIME = 0.5f;
+            const float FADEOUT_SPEED = 0.5f;
             // Drops volume by 0.5 per second, so a full volume of 1 fades out in about two
             // seconds.
             while (audioS.volume > 0) {
-                audioS.volume -= FADEOUT_TIME * Time.deltaTime;
+                audioS.volume -= FADEOUT_SPEED * Time.deltaTime;
                 if (audioS.volume <= 0) {
                     audioS.volume = 0;
                     break;

@@ -3,7 +3,7 @@ using System.Collections;
 
 public class MiniMapManager : MonoBehaviour
 {
-	private const float ZOOMSPEED = 0.5f;
+	private const float ZOOM_TIME = 0.5f;
 	public	Camera	mapCamera;
 	public	Material	defaultItemMaterial;
 
@@ -69,13 +69,13 @@ public class MiniMapManager : MonoBehaviour
 			_rootContent.SetActive(_isShowing);
 			if(_isShowing) {
 				// The transition camera borrows the map camera's culling mask during the switch.
-				// ResetTransitionCam puts the old mask back after ZOOMSPEED (0.5 s), the same
+				// ResetTransitionCam puts the old mask back after ZOOM_TIME (0.5 s), the same
 				// duration passed to SwitchToCam.
 				Camera transCam = _camManager.GetTransitionCamera();
 				int oldMask = transCam.cullingMask;
 				transCam.cullingMask = mapCamera.cullingMask;
-				_camManager.SwitchToCam(mapCamera, ZOOMSPEED);
-				StartCoroutine(ResetTransitionCam(oldMask, ZOOMSPEED));
+				_camManager.SwitchToCam(mapCamera, ZOOM_TIME);
+				StartCoroutine(ResetTransitionCam(oldMask, ZOOM_TIME));
 			} else {
 				_camManager.SwitchToPrevCam(0, false);
 			}

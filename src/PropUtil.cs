@@ -15,9 +15,9 @@ public static class PropUtil
 		// A null input returns null, the same as CharacterUtil.GetCharacterRoot.
 		if( go == null ) return null;
 
-		PropControl test = go.GetComponent<PropControl> ();
-		if (test) {
-			return test;
+		PropControl prop = go.GetComponent<PropControl> ();
+		if (prop) {
+			return prop;
 		}
 		
 		// Only objects tagged "Prop" search their parents; an untagged child returns null even
@@ -26,9 +26,9 @@ public static class PropUtil
 			Transform parent = go.transform.parent;
 			
 			while( parent ) {
-				test = parent.gameObject.GetComponent<PropControl> ();
-				if( test ) {
-					return test;
+				prop = parent.gameObject.GetComponent<PropControl> ();
+				if( prop ) {
+					return prop;
 				}
 				parent = parent.parent;
 			}

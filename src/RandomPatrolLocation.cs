@@ -105,7 +105,7 @@ public class RandomPatrolLocation : MonoBehaviour
 
     private Vector3 LookAwayPos()
     {
-        Vector3 foundStart = Vector3.zero;
+        Vector3 lookAwayPoint = Vector3.zero;
         RandomDoor[] doors = FindObjectsOfType<RandomDoor>();
         foreach (RandomDoor door in doors)
         {
@@ -115,13 +115,13 @@ public class RandomPatrolLocation : MonoBehaviour
                 // Briefly moves the door 100 units along its own forward to read that point, then
                 // puts it back. If no door is the player start, this returns zero.
                 door.transform.Translate(Vector3.forward * 100f, Space.Self);
-                foundStart = door.transform.position;
+                lookAwayPoint = door.transform.position;
                 door.transform.position = current;
 
                 break;
             }
         }
 
-        return foundStart;
+        return lookAwayPoint;
     }
 }

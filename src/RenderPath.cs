@@ -11,15 +11,15 @@ public class RenderPath : MonoBehaviour
 
 	private LineRenderer line;
 	private bool hasStartedToMove = false;
-	private GameObject _dindi;
+	private GameObject _indicator;
 
 	void Awake ()
 	{
 		line = gameObject.GetComponent<LineRenderer> ();
 		line.enabled = false;
 		if (destinationIndicator != null) {
-			_dindi = Instantiate (destinationIndicator);
-			_dindi.SetActive (false);
+			_indicator = Instantiate (destinationIndicator);
+			_indicator.SetActive (false);
 		}
 	}
 
@@ -32,11 +32,11 @@ public class RenderPath : MonoBehaviour
 		line.SetPosition (0, path.corners[0]); 
 		line.enabled = true;
 
-		if (_dindi != null) {
+		if (_indicator != null) {
 			// The indicator goes at the path's last corner, not at destination.
 			Vector3 indicatorPos = path.corners [path.corners.Length - 1];
-			_dindi.transform.position = indicatorPos;
-			_dindi.SetActive (true);
+			_indicator.transform.position = indicatorPos;
+			_indicator.SetActive (true);
 		}
 
 		_cc = cc;
@@ -53,8 +53,8 @@ public class RenderPath : MonoBehaviour
 		hasStartedToMove = false;
 		line.SetVertexCount (2);
 		line.enabled = false;
-		if (_dindi != null) {
-			_dindi.SetActive (false);
+		if (_indicator != null) {
+			_indicator.SetActive (false);
 		}
 	}
 

@@ -40,25 +40,25 @@ public class RoomManager : MonoBehaviour {
 		CharacterControl[] allRealPlayers = _gm.GetAlivePlayers();	
 
 		foreach(var cc in allRealPlayers) {
-			float light = 0;
+			float exposure = 0;
 
-			foreach(var light2 in _lights) {
+			foreach(var lightHandler in _lights) {
 
-				float intensityBLight = 0;
+				float lightIntensity = 0;
 
-				intensityBLight = light2.CalcLightOnPlayer(cc);
+				lightIntensity = lightHandler.CalcLightOnPlayer(cc);
 				// Exposure adds up over all lights and is clamped later, so two half-lit rings
 				// together give full exposure.
-				light += intensityBLight;
+				exposure += lightIntensity;
 
 				// A camera reports only on full exposure, never in its outer ring, and reports
 				// again every frame it sees a player.
-				if(light2.isSecurityCam && intensityBLight >= 1) {
-					_ssm.OnSecurityCameraDetection(light2.gameObject);
+				if(lightHandler.isSecurityCam && lightIntensity >= 1) {
+					_ssm.OnSecurityCameraDetection(lightHandler.gameObject);
 				}				
 			}
 
-			UpdateLightVisibilityToCharacter(cc, light);
+			UpdateLightVisibilityToCharacter(cc, exposure);
 		}
 
 	}

@@ -217,27 +217,27 @@ public class SecuritySystemManager : MonoBehaviour
 		StartAlarm ();
 	}
 
-	public void OnGuardDetection(GameObject lh)
+	public void OnGuardDetection(GameObject guard)
 	{
-		CharacterControl cc = lh.GetComponent<CharacterControl> ();
+		CharacterControl cc = guard.GetComponent<CharacterControl> ();
 		if (cc.IsAlive ()) {
 			alarmedInfo = "DETECTED BY GUARD";
 			StartAlarm ();
 		}
 	}
 
-	public void OnGuardBodyDetection(GameObject lh)
+	public void OnGuardBodyDetection(GameObject guard)
 	{
-		CharacterControl cc = lh.GetComponent<CharacterControl> ();
+		CharacterControl cc = guard.GetComponent<CharacterControl> ();
 		if (cc.IsAlive ()) {
 			alarmedInfo="BODY FOUND";
 			StartAlarm ();
 		}
 	}
 
-	public void OnGuardSuspision(GameObject lh)
+	public void OnGuardSuspision(GameObject guard)
 	{
-		CharacterControl cc = lh.GetComponent<CharacterControl> ();
+		CharacterControl cc = guard.GetComponent<CharacterControl> ();
 		if (cc.IsAlive ()) {
 			GameProgressBridge pb = FindObjectOfType<GameProgressBridge>();
 			pb.StealthScoreHit(false);

@@ -12,10 +12,10 @@ public class Test : MonoBehaviour {
 	void Start ()
 	{
 		cc = GetComponent<CharacterControl> ();
-		StartCoroutine (Fun ());
+		StartCoroutine (CycleRagdoll ());
 	}
 
-	IEnumerator Fun ()
+	IEnumerator CycleRagdoll ()
 	{
 		while (true) {
 			// Cycles forever: upright for 4 s, then ragdolled for 6 s, so a ragdoll starts every

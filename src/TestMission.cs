@@ -17,9 +17,9 @@ public class TestMission : MonoBehaviour {
 	/// moves on to the results scene, even when no mission was running.
 	/// </summary>
 	public void OnComplete() {
-        int indx = 0;
-        int misId = 0;
-        if (GameProgress.HasMissionInProgress(out indx, out misId)) {
+        int campaign = 0;
+        int mission = 0;
+        if (GameProgress.HasMissionInProgress(out campaign, out mission)) {
             float s = UnityEngine.Random.Range(0.0f, 100.0f);
             // The cast truncates, so the score never reaches 100.
             GameProgress.CompleteMission((int)s);
@@ -46,9 +46,9 @@ public class TestMission : MonoBehaviour {
     /// Fails the running mission if there is one, then always loads the game over scene.
     /// </summary>
     public void OnFail() {
-        int indx = 0;
-        int misId = 0;
-        if (GameProgress.HasMissionInProgress(out indx, out misId)) {
+        int campaign = 0;
+        int mission = 0;
+        if (GameProgress.HasMissionInProgress(out campaign, out mission)) {
             GameProgress.FailMission();
         }
         else {

@@ -74,7 +74,7 @@ public class UiAttributeBar : MonoBehaviour {
 	}
 
     IEnumerator AnimateBar() {
-        int sa = 0;
+        int batchCount = 0;
         // Each pass adds 1 to _activeUnit while i steps by attributeUnit. The cell lit is
         // _activeUnit divided by attributeUnit, and cells past the array end are skipped.
         for (float i = _activeUnit; i < _targetUnit; i += VirtualGoodData.attributeUnit) {
@@ -89,12 +89,12 @@ public class UiAttributeBar : MonoBehaviour {
             // After a selection change, cells are lit in batches of five per frame. Otherwise one
             // cell is lit every 0.02 seconds.
             if (_isSwitchAnim) {
-                if (sa == 4) {
+                if (batchCount == 4) {
                     yield return new WaitForEndOfFrame();
-                    sa = 0;
+                    batchCount = 0;
                 }
                 else {
-                    sa++;
+                    batchCount++;
                 }
             }
             else {

@@ -135,12 +135,12 @@ public class UiBuyEquipButton : MonoBehaviour
         }
         else
         {
-            UiShop go = FindObjectOfType<UiShop>();
-            if(go)
+            UiShop shop = FindObjectOfType<UiShop>();
+            if(shop)
             {
                 // priceC1 above zero means a cash price; anything else falls back to the diamonds
                 // tab.
-                go.OpenShopUi(_selected.priceC1 > 0 ? UiShop.ShopUiTab.Cash : UiShop.ShopUiTab.Diamonds);
+                shop.OpenShopUi(_selected.priceC1 > 0 ? UiShop.ShopUiTab.Cash : UiShop.ShopUiTab.Diamonds);
             }
         }
     }

@@ -160,10 +160,10 @@ public class UiDailyButton : MonoBehaviour
         GetTimeLeft(out d,out h,out m,out s);
 
         // Pads each part to two digits, e.g. 5 h 3 m 9 s gives "05:03:09"; days are not shown.
-        string sS = ":" + (s < 10 ? "0" : string.Empty);
-        string sM = ":" + (m < 10 ? "0" : string.Empty);
-        string sH = string.Empty + (h < 10 ? "0" : string.Empty);
-        return "WAITING FOR NEW MISSION: " + sH + h + sM + m + sS + s;
+        string secondsSep = ":" + (s < 10 ? "0" : string.Empty);
+        string minutesSep = ":" + (m < 10 ? "0" : string.Empty);
+        string hoursPad = string.Empty + (h < 10 ? "0" : string.Empty);
+        return "WAITING FOR NEW MISSION: " + hoursPad + h + minutesSep + m + secondsSep + s;
     }
 
     public void GetTimeLeft(out int days, out int hours, out int minutes, out int seconds)

@@ -21,9 +21,9 @@ public class UiDailyDelivery : MonoBehaviour
 	
 	void Update()
     {
-        UiBlade blades = FindObjectOfType<UiBlade>();
+        UiBlade blade = FindObjectOfType<UiBlade>();
         // Any open blade permanently hides this panel and its 3D box until re-enabled elsewhere.
-        if (blades)
+        if (blade)
         {
             Hide();
             return;

@@ -381,15 +381,15 @@ public class UiLeaderboards : MonoBehaviour
             hours += days * 24;
         }
 
-        var sep1 = ":" + ((seconds < 10) ? ("0") : (string.Empty));
-        var sep2 = ":" + ((minutes < 10) ? ("0") : (string.Empty));
-        var hour = string.Empty + ((hours < 10) ? ("0") : (string.Empty));
-        var str = "TIME REMAINING: " + hour + hours + sep2 + minutes + sep1 + seconds;
+        var secondsSep = ":" + ((seconds < 10) ? ("0") : (string.Empty));
+        var minutesSep = ":" + ((minutes < 10) ? ("0") : (string.Empty));
+        var hoursPad = string.Empty + ((hours < 10) ? ("0") : (string.Empty));
+        var str = "TIME REMAINING: " + hoursPad + hours + minutesSep + minutes + secondsSep + seconds;
         // With more than one day left, days are shown separately, e.g. 2 days 5 h 3 min 9 s gives
         // "TIME REMAINING: 2 DAYS + 05:03:09".
         if (days > 1)
         {
-            str = "TIME REMAINING: " + days + " DAYS + " + hour + hours + sep2 + minutes + sep1 + seconds;
+            str = "TIME REMAINING: " + days + " DAYS + " + hoursPad + hours + minutesSep + minutes + secondsSep + seconds;
         }
 
         return str;

@@ -148,8 +148,8 @@ public class UitRandomMissionComplete : MonoBehaviour
                                                               // Assumes the response holds data.leaderboard; entry
                                                               // 0 is read as this player's own row.
                                                               JsonData data = JsonMapper.ToObject(response);
-                                                              JsonData leaderboards = data["data"]["leaderboard"];
-                                                              if (leaderboards.Count > 0)
+                                                              JsonData entries = data["data"]["leaderboard"];
+                                                              if (entries.Count > 0)
                                                               {
                                                                   var txt = rootConnecting.GetComponent<Text>();
 
@@ -157,13 +157,13 @@ public class UitRandomMissionComplete : MonoBehaviour
                                                                   rootConnectionFailed.SetActive(false);
                                                                   rootButtons.SetActive(true);
 
-                                                                  txt.text = "YOUR WEEKLY SCORE: " + leaderboards[0]["score"].ToString();
-                                                                  txt.text += "\nYOUR CURRENT RANK: " + leaderboards[0]["rank"].ToString();
+                                                                  txt.text = "YOUR WEEKLY SCORE: " + entries[0]["score"].ToString();
+                                                                  txt.text += "\nYOUR CURRENT RANK: " + entries[0]["rank"].ToString();
 
                                                                   // A player with no name on the board gets a
                                                                   // generated one so the leaderboard never lists a
                                                                   // blank name.
-                                                                  if (string.IsNullOrEmpty(leaderboards[0]["name"].ToString()))
+                                                                  if (string.IsNullOrEmpty(entries[0]["name"].ToString()))
                                                                   {
                                                                       GenerateSetName();
                                                                   }

@@ -92,17 +92,17 @@ public class VirtualGoodData : ScriptableObject
 
     public int GetEffectiveMagCount()
     {
-        int size = 0;
+        int count = 0;
         if (GetQuantity() > 0)
         {
-            size = magCount;
+            count = magCount;
             foreach (var upgrade in upgrades)
             {
-                if (upgrade.GetQuantity() > 0) size += upgrade.GetEffectiveMagCount();
+                if (upgrade.GetQuantity() > 0) count += upgrade.GetEffectiveMagCount();
             }
         }
 
-        return size;
+        return count;
     }
 
     public float GetEffectiveStealthSpeed()
@@ -152,17 +152,17 @@ public class VirtualGoodData : ScriptableObject
 
     public float GetEffectiveReloadTime()
     {
-        float eft = 0;
+        float eff = 0;
         if (GetQuantity() > 0)
         {
-            eft = reloadTime;
+            eff = reloadTime;
             foreach (var upgrade in upgrades)
             {
-                if (upgrade.GetQuantity() > 0) eft += upgrade.GetEffectiveReloadTime();
+                if (upgrade.GetQuantity() > 0) eff += upgrade.GetEffectiveReloadTime();
             }
         }
 
-        return eft;
+        return eff;
     }
 
     public float GetEffectiveFireRate()

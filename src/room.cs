@@ -38,11 +38,11 @@ public class Room : MonoBehaviour
 	{
 		bool show = (inRoom || peeking);
 		for(int i = 0 ; i < transform.childCount; i++) {
-			Transform thisObj = transform.GetChild(i);
-			if(thisObj.gameObject.name.StartsWith("_")) {
-				thisObj.gameObject.SetActive(!show);
+			Transform child = transform.GetChild(i);
+			if(child.gameObject.name.StartsWith("_")) {
+				child.gameObject.SetActive(!show);
 			} else {
-				thisObj.gameObject.SetActive(show);
+				child.gameObject.SetActive(show);
 			}
 		}
 		foreach(GameObject ext in externals) {

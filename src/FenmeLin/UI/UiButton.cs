@@ -35,9 +35,9 @@ namespace FenmeLin.UI{
 			_button.onClick = eventClicked;
 			eventClicked.AddListener (onClickHandler);
 
-			Toggle[] tt = GetComponentsInChildren<Toggle> (true);
-			if (tt != null && tt.Length > 0) {
-				_toggle = tt [0];
+			Toggle[] toggles = GetComponentsInChildren<Toggle> (true);
+			if (toggles != null && toggles.Length > 0) {
+				_toggle = toggles [0];
 				// Only the first child Toggle, inactive ones included, mirrors the toggled state.
 				_toggle.isOn = false;
 			}
@@ -46,7 +46,7 @@ namespace FenmeLin.UI{
 		void Start () {
 			// Fired in Start so subscribers added in OnEnable, which runs before Start, receive
 			// the first state.
-			FireOnInilialized ();
+			FireOnInitialized ();
 			FireStateChange ();
 		}
 
@@ -86,7 +86,7 @@ namespace FenmeLin.UI{
 			}
 		}
 
-		protected void FireOnInilialized(){
+		protected void FireOnInitialized(){
 			if (OnInitialized != null) {
 				OnInitialized ();
 			}

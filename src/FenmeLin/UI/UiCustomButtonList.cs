@@ -142,14 +142,14 @@ namespace FenmeLin.UI{
 
 		//Instantiation
 		private void CreateFromTemplate(Transform template) {
-			UiCustomButton b = template.gameObject.GetComponent<UiCustomButton> ();
-			if (b) {
+			UiCustomButton templateButton = template.gameObject.GetComponent<UiCustomButton> ();
+			if (templateButton) {
 				//if is items creation type
-				if(b.creationType == UiCustomButton.CreationType.ItemsCurrentPlayer){
+				if(templateButton.creationType == UiCustomButton.CreationType.ItemsCurrentPlayer){
 					CharacterControl cc = _gm.GetCurrentPlayer ();
 					if (cc) {
-						string id = b.filterId;
-						string group = b.filterGroup;
+						string id = templateButton.filterId;
+						string group = templateButton.filterGroup;
 						List<CharacterItem> items = new List<CharacterItem>();
 						if (!string.IsNullOrEmpty (id)) {
 							CharacterItem ci = cc.GetItem (id);
@@ -165,18 +165,18 @@ namespace FenmeLin.UI{
 						foreach (CharacterItem ci in items) {
 							Transform t = Instantiate (template);
 							t.SetParent (contentSection);
-							UiCustomButton b2 = t.gameObject.GetComponent<UiCustomButton> ();
+							UiCustomButton button = t.gameObject.GetComponent<UiCustomButton> ();
 							// Each clone is bound to one item, giving one button per matching
 							// player item.
-							b2.Init (ci);
+							button.Init (ci);
 							ActivateItem (t.gameObject);
 						}
 					}
 				} else { //if is a static except player items
 					Transform t = Instantiate (template);
 					t.SetParent (contentSection);
-					UiCustomButton b2 = t.gameObject.GetComponent<UiCustomButton> ();
-					b2.Init ();
+					UiCustomButton button = t.gameObject.GetComponent<UiCustomButton> ();
+					button.Init ();
 					ActivateItem (t.gameObject);
 				}
 			} else {

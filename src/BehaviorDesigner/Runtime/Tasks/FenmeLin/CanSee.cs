@@ -12,11 +12,11 @@ namespace BehaviorDesigner.Runtime.Tasks.FenmeLin
 			// An empty source falls back to the tree's own object; a null target is handled
 			// separately because it has no such default.
 			_source = GetDefaultGameObject(source.Value).GetComponent<CharacterControl>();
-			GameObject _t = target.Value;
+			GameObject targetObject = target.Value;
 			_target = null;
-			if (_t != null)
+			if (targetObject != null)
 			{
-				_target = _t.GetComponent<CharacterControl>();
+				_target = targetObject.GetComponent<CharacterControl>();
 			}
 		}
 

@@ -10,9 +10,9 @@ namespace BehaviorDesigner.Runtime.Tasks.FenmeLin
 	{
 		public override void OnStart()
 		{
-			GameObject _self = GetDefaultGameObject(targetObject.Value);
+			GameObject go = GetDefaultGameObject(targetObject.Value);
 			// Objects without ObjectShaderFX are skipped silently and the task still succeeds.
-			_objectFX = _self.GetComponent<ObjectShaderFX>();
+			_objectFX = go.GetComponent<ObjectShaderFX>();
 			if (_objectFX)
 			{
 				_objectFX.effect = ObjectShaderFX.EffectHandler.None;

@@ -13,7 +13,7 @@ namespace BehaviorDesigner.Runtime.Tasks.FenmeLin
         public SharedBool stanceToCrouch = false;
         public SharedBool waitForCompletion = true;
         private CharacterControl cc;
-        private bool moveComplete;
+        private bool stanceComplete;
 
 
         public SetStance()
@@ -25,13 +25,13 @@ namespace BehaviorDesigner.Runtime.Tasks.FenmeLin
         {
             cc = GetDefaultGameObject(character.Value).GetComponent<CharacterControl>();
             // Starts as finished so a missing character or a non-waiting run succeeds immediately.
-            moveComplete = true;
+            stanceComplete = true;
 
             if (cc != null)
             {
                 if (waitForCompletion.Value)
                 {
-                    moveComplete = false;
+                    stanceComplete = false;
                 }
 
                 cc.SetStance(stanceToCrouch.Value ? CharacterControl.CharacterStance.Crouch : CharacterControl.CharacterStance.Normal);
@@ -50,15 +50,15 @@ namespace BehaviorDesigner.Runtime.Tasks.FenmeLin
                 // flips with the target.
                 if (stanceToCrouch.Value)
                 {
-                    moveComplete = cc.IsCrouched();
+                    stanceComplete = cc.IsCrouched();
                 }
                 else
                 {
-                    moveComplete = !cc.IsCrouched();
+                    stanceComplete = !cc.IsCrouched();
                 }
             }
 
-            return moveComplete ? TaskStatus.Success : TaskStatus.Running;
+            return stanceComplete ? TaskStatus.Success : TaskStatus.Running;
         }
 
         public override void OnReset()

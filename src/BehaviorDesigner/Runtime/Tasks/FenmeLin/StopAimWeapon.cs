@@ -12,7 +12,7 @@ namespace BehaviorDesigner.Runtime.Tasks.FenmeLin
         public SharedGameObject character;
         public SharedBool waitForCompletion = true;
         private CharacterControl cc;
-        private bool animComplete;
+        private bool aimStopped;
 
 
         public StopAimWeapon()
@@ -25,13 +25,13 @@ namespace BehaviorDesigner.Runtime.Tasks.FenmeLin
             cc = GetDefaultGameObject(character.Value).GetComponent<CharacterControl>();
             // Starts as finished, so a missing character or a run without waiting succeeds
             // immediately.
-            animComplete = true;
+            aimStopped = true;
 
             if (cc != null)
             {
                 if (waitForCompletion.Value)
                 {
-                    animComplete = false;
+                    aimStopped = false;
                 }
 
                 cc.StopAimWeapon();
@@ -47,10 +47,10 @@ namespace BehaviorDesigner.Runtime.Tasks.FenmeLin
             if (waitForCompletion.Value && cc != null)
             {
                 // Passes true to IsAimingWeapon, and the task finishes once it returns false.
-                animComplete = !cc.IsAimingWeapon(true);
+                aimStopped = !cc.IsAimingWeapon(true);
             }
 
-            return animComplete ? TaskStatus.Success : TaskStatus.Running;
+            return aimStopped ? TaskStatus.Success : TaskStatus.Running;
         }
 
         public override void OnReset()
