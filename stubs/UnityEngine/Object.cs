@@ -186,7 +186,7 @@ namespace UnityEngine
 		public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
 
-		// Engine components that do work each frame (navigation, audio) override this.
+		// Engine components that do work each frame (navigation) override this.
 		internal virtual void EngineUpdate() { }
 	}
 

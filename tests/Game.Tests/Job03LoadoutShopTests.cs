@@ -36,7 +36,7 @@ public class Job03LoadoutShopTests : EngineTest
 		return g;
 	}
 
-	// Job 4's currency shop: tabs under a hidden root, their pages off in the scene file.
+	// The currency shop: tabs under a hidden root, their pages off in the scene file.
 	internal static UiShop BuildShop(Transform parent)
 	{
 		var shop = Make<UiShop>("Shop", parent);

@@ -9,7 +9,7 @@ public class Job20InteractionsTests : EngineTest
 	UiManager ui;
 	InteractionsUIHandler bar;
 	UiInteractionContext menu;
-	CharacterControl hero, a, b;
+	CharacterControl hero, guardA, guardB;
 	GunWeapon gun;
 
 	static CharacterControl Guard(string name, float x)
@@ -27,8 +27,8 @@ public class Job20InteractionsTests : EngineTest
 	{
 		EngineStandIn.Build(() =>
 		{
-			a = Guard("GuardA", 0);
-			b = Guard("GuardB", 6);
+			guardA = Guard("GuardA", 0);
+			guardB = Guard("GuardB", 6);
 			Make<GameManager>("GameManager");
 			ui = Make<UiManager>("UI");
 			Make<InputManager>("Input");
@@ -82,14 +82,14 @@ public class Job20InteractionsTests : EngineTest
 	{
 		BuildLevel();
 		Tap(300);
-		Assert.Same(a.gameObject, ui.GetSelected());
+		Assert.Same(guardA.gameObject, ui.GetSelected());
 		Assert.True(bar.interactionsUI[2].activeSelf && !Slot(1).GetComponent<Button>().interactable);
 		Assert.Equal("need to select weapon", Slot(1).messageText.text);
 		Assert.Equal(3, menu.GetActiveItemCount());
 		Assert.Same(menu.cancelIcon, menu.contentSection.GetChild(2).GetComponent<UiInteractionButton>().iconUI.sprite);
 		Tap(300);
 		EngineStandIn.Run(1.2f);
-		Assert.False(a.IsAlive() || ui.GetSelected());
+		Assert.False(guardA.IsAlive() || ui.GetSelected());
 
 		Tap(100);
 		var path = Object.FindObjectOfType<RenderPath>();
@@ -100,22 +100,22 @@ public class Job20InteractionsTests : EngineTest
 
 		hero.SelectWeapon("gun");
 		EngineStandIn.Run(0.6f);
-		ui.SelectObject(b.gameObject);
+		ui.SelectObject(guardB.gameObject);
 		Slot(0).DoInteraction();
 		EngineStandIn.Run(0.1f);
-		ui.SelectObject(b.gameObject);
+		ui.SelectObject(guardB.gameObject);
 		Slot(0).DoInteraction();
 		EngineStandIn.Run(1f);
-		Assert.True(b.IsAlive() && !b.GetComponent<UseWeaponInteraction>().IsBusy());
-		ui.SelectObject(b.gameObject);
+		Assert.True(guardB.IsAlive() && !guardB.GetComponent<UseWeaponInteraction>().IsBusy());
+		ui.SelectObject(guardB.gameObject);
 		Assert.True(menu.contentSection.GetChild(menu.GetActiveItemCount() - 1).GetComponent<Button>().interactable);
 		menu.contentSection.GetChild(0).GetComponent<Button>().onClick.Invoke();
 		Assert.Null(ui.GetSelected());
 		EngineStandIn.Run(2f);
-		Assert.False(b.IsAlive());
+		Assert.False(guardB.IsAlive());
 		Assert.Equal(0, gun.MaxBulletAmmo);
 
-		hero.Drag(a);
+		hero.Drag(guardA);
 		EngineStandIn.Run(0.6f);
 		Assert.True(bar.stopInteractionUI.gameObject.activeSelf);
 		bar.stopInteractionUI.StopDrag();
@@ -131,7 +131,7 @@ public class Job20InteractionsTests : EngineTest
 		var lamp = Make<LightHandler>("Lamp").gameObject.AddComponent<UseWeaponInteraction>();
 		lamp.onlyWhenAlive = false;
 		lamp.gameObject.AddComponent<CheckInteractionAvailability>();
-		var shot = a.GetComponent<UseWeaponInteraction>();
+		var shot = guardA.GetComponent<UseWeaponInteraction>();
 		System.Func<ObjectInteraction, string> reason = oi => oi.CheckAvailibility(hero.gameObject, Vector3.zero) + " " + oi.shortMessage;
 		hero.SelectWeapon("gun");
 		EngineStandIn.Run(0.6f);

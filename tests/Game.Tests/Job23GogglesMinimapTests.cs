@@ -18,7 +18,7 @@ public class Job23GogglesMinimapTests : EngineTest
 	public void Job23OneGoggleModeButtonsFollowMapShownThroughCameraSwitchMarkersFollowAndHide()
 	{
 		InitScenePersistence.night = InitScenePersistence.thermo = InitScenePersistence.map = 1;
-		Camera main = null, map = null, trans = null;
+		Camera main = null, map = null, transition = null;
 		GoggleManager goggles = null;
 		UiCustomButton night = null, heat = null, mapButton = null;
 		LightHandler lamp = null;
@@ -32,7 +32,7 @@ public class Job23GogglesMinimapTests : EngineTest
 			main.tag = "MainCamera";
 			main.gameObject.AddComponent<NightVision>();
 			main.gameObject.AddComponent<HeatVision>();
-			Make<CameraManager>("Cameras").transitionCamera = trans = Make<Camera>("Transition");
+			Make<CameraManager>("Cameras").transitionCamera = transition = Make<Camera>("Transition");
 			map = Make<Camera>("MapCam");
 			map.cullingMask = 1 << 9;
 			map.enabled = false;
@@ -68,11 +68,11 @@ public class Job23GogglesMinimapTests : EngineTest
 		Assert.Equal(0, GameObject.Find("Wall").layer);
 		Assert.True(vent.gameObject.activeSelf && !root.Find("Vent(Clone)").gameObject.activeSelf);
 
-		int mask = trans.cullingMask;
+		int mask = transition.cullingMask;
 		Click(mapButton);
-		Assert.True(trans.enabled && !main.enabled && trans.cullingMask == 1 << 9);
+		Assert.True(transition.enabled && !main.enabled && transition.cullingMask == 1 << 9);
 		EngineStandIn.Run(0.5f);
-		Assert.True(map.enabled && !trans.enabled && mapButton.IsToggled() && trans.cullingMask == mask);
+		Assert.True(map.enabled && !transition.enabled && mapButton.IsToggled() && transition.cullingMask == mask);
 		guard.transform.position = new Vector3(3, 0, 1);
 		EngineStandIn.Step();
 		Assert.Equal(guard.transform.position, marker.transform.position);

@@ -73,45 +73,45 @@ public class Job25HudButtonsTests : EngineTest
 			auto.onChangeState.SetVariable("m.toggled", new SharedBool());
 		});
 		EngineStandIn.Step();
-		var b = hud.contentSection.GetComponentsInChildren<UiCustomButton>();
-		Assert.Equal(6, b.Length);
+		var buttons = hud.contentSection.GetComponentsInChildren<UiCustomButton>();
+		Assert.Equal(6, buttons.Length);
 
-		Click(b[0]);
+		Click(buttons[0]);
 		EngineStandIn.Run(0.6f);
-		Assert.True(hero.IsWeaponSelected("pistol") && b[0].IsToggled());
-		Click(b[1]);
+		Assert.True(hero.IsWeaponSelected("pistol") && buttons[0].IsToggled());
+		Click(buttons[1]);
 		EngineStandIn.Run(1.2f);
-		Assert.True(hero.IsWeaponSelected("rifle") && b[1].IsToggled() && !b[0].IsToggled());
+		Assert.True(hero.IsWeaponSelected("rifle") && buttons[1].IsToggled() && !buttons[0].IsToggled());
 		GameManager.instance.GetUiManager().SelectObject(guard.gameObject);
-		Click(b[1]);
+		Click(buttons[1]);
 		EngineStandIn.Run(0.6f);
 		Assert.False(hero.IsWeaponSelected(false));
-		System.Func<string, object> m = n => b[1].onClick.GetVariable("m." + n).GetValue();
-		Assert.Equal(new object[] { "rifle", hero.GetItem("rifle").gameObject, hero.gameObject, guard.gameObject, guard.transform.position, b[1].gameObject },
+		System.Func<string, object> m = n => buttons[1].onClick.GetVariable("m." + n).GetValue();
+		Assert.Equal(new object[] { "rifle", hero.GetItem("rifle").gameObject, hero.gameObject, guard.gameObject, guard.transform.position, buttons[1].gameObject },
 			new[] { m("itemid"), m("item"), m("player"), m("selected"), m("hitpos"), m("button") });
 
-		Click(b[2]);
+		Click(buttons[2]);
 		EngineStandIn.Run(2f);
 		Assert.False(guard.IsAlive());
 		Assert.Equal(1, hero.GetItem("emp").GetWeaponRemainingAmmo());
-		Click(b[3]);
+		Click(buttons[3]);
 		EngineStandIn.Run(0.4f);
-		Assert.True(hero.IsCrouched() && b[3].IsToggled());
-		Assert.False(b[4].IsVisible());
+		Assert.True(hero.IsCrouched() && buttons[3].IsToggled());
+		Assert.False(buttons[4].IsVisible());
 		hero.Drag(guard);
 		EngineStandIn.Run(0.6f);
-		Assert.True(b[4].IsVisible());
-		Click(b[4]);
+		Assert.True(buttons[4].IsVisible());
+		Click(buttons[4]);
 		Assert.False(hero.IsDragging(true));
 
-		Click(b[5]);
-		Assert.Equal(true, b[5].onChangeState.GetVariable("m.toggled").GetValue());
+		Click(buttons[5]);
+		Assert.Equal(true, buttons[5].onChangeState.GetVariable("m.toggled").GetValue());
 		GameManager.instance.BlockAllGameInput(true);
-		Click(b[5]);
+		Click(buttons[5]);
 		GameManager.instance.BlockAllGameInput(false);
 		Time.timeScale = 0;
-		Click(b[5]);
-		Assert.True(b[5].IsToggled());
+		Click(buttons[5]);
+		Assert.True(buttons[5].IsToggled());
 		Time.timeScale = 1;
 
 		hero.DeleteItem("rifle");
